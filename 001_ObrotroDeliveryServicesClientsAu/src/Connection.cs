@@ -28,6 +28,54 @@ namespace Obrotro.DeliveryServices.Clients.AuthManager
 
 		unsafe IConnection* m_pAuthManager;
 		unsafe IStatusChangeCallback* m_pCallBack;
+		StatusChangeDelegate m_statusChange;
+
+		unsafe internal Connection(string clientName)
+		{
+			// The delegate is kept in a field so that it lives as long as the native callback.
+			m_statusChange = new StatusChangeDelegate(StatusChanged);
+			m_pCallBack = IStatusChangeCallback.Create(Marshal.GetFunctionPointerForDelegate(m_statusChange));
+			IConnection* pConnection;
+			int result = AuthManagerSDK.CreateConnection(clientName, m_pCallBack, &pConnection);
+			if (result != 0)
+			{
+				IStatusChangeCallback.Release(m_pCallBack);
+				m_pCallBack = null;
+				throw new ConnectionException(result);
+			}
+			m_pAuthManager = pConnection;
+		}
+
+		void StatusChanged(uint statusChanged, int windowHandle)
+		{
+			raise_OnStatusChanged(this, new UIStatusEventArgs(WindowStatusConverter.Convert((int)statusChanged), new IntPtr(windowHandle)));
+		}
+
+		/// <summary>
+		/// Clears every credential the auth manager keeps.
+		/// </summary>
+		public unsafe void ClearAllCredentials()
+		{
+			int result = m_pAuthManager->ClearAllCredentials();
+			if (result != 0)
+			{
+				throw new ConnectionException(result);
+			}
+		}
+
+		unsafe void DisposeResources()
+		{
+			if (m_pAuthManager != null)
+			{
+				IConnection.Release(m_pAuthManager);
+				m_pAuthManager = null;
+			}
+			if (m_pCallBack != null)
+			{
+				IStatusChangeCallback.Release(m_pCallBack);
+				m_pCallBack = null;
+			}
+		}
 
 		unsafe ServerInfo ConvertToServerInfo(AMServerInfo* serverInfo)
 		{

@@ -54,6 +54,15 @@ namespace Obrotro.DeliveryServices.Clients.AuthManager
 
 		}
 
+		unsafe void DisposeResources()
+		{
+			if (m_pAuthContext != null)
+			{
+				IRequestContext.Release(m_pAuthContext);
+				m_pAuthContext = null;
+			}
+		}
+
 		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
 			// Only an explicit Dispose does the cleanup; with disposing false nothing is released
