@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Windows;
-using System.Windows.Media.Animation;
 
 namespace Analytics
 {
@@ -472,6 +471,28 @@ namespace Obrotro.DesktopViewer.Native
         CSI_MOST_FREQUENT_STATUS_DISCONNECTED,
         CSI_MOST_FREQUENT_STATUS_NO_DATA
     };
+
+    /// <summary>
+    /// The metrics a connection strength score is worked out from. The metric fields of a report
+    /// hold several of them ORed together; a notification names one.
+    /// </summary>
+    [Flags]
+    internal enum ConnectionStrengthMetric : uint
+    {
+        CSITM_ROUND_TRIP_TIME = 0x1,
+        CSITM_NETWORK_BANDWIDTH = 0x2,
+        CSITM_PACKET_LOSS = 0x4,
+        CSITM_WIFI = 0x8
+    }
+
+    /// <summary>
+    /// What the metrics callback is handed: the report of the latest snapshot.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 8)]
+    internal struct CCM_CONNECTION_STRENGTH_METRICS
+    {
+        public CCM_CONNECTION_STRENGTH_METRICS_REPORT report;
+    }
 
     // Token information class member of the TOKEN_INFORMATION_CLASS enumerated type.
     internal enum TOKEN_ELEVATION_TYPE

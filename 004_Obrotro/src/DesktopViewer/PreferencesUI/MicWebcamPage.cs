@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Obrotro.DesktopViewer.Resources;
 using Obrotro.DesktopViewer.Properties;
 using Obrotro.DesktopViewer.ClientControls;
 using System.Drawing;

@@ -1,5 +1,5 @@
 using Obrotro.Diagnostics.Tracing;
-using FeatureFlagDotNetHelper;
+using Obrotro.FeatureFlagsWrapper;
 using System;
 using System.Runtime.InteropServices;
 using System.Windows;
@@ -45,7 +45,7 @@ namespace Obrotro.DesktopViewer.Utilities
             {
                 // Any exception from the native shim, including a missing DLL or entry point, is
                 // logged and swallowed so a failed notification never reaches the caller.
-                TraceModule<MyTraceModuleInstaller>.TraceError("NewLaunchExpSupport::SendErrorToAppR : Exception occurred {0}", ex.Message);
+                TraceModule<AOLCdfModule>.TraceError("NewLaunchExpSupport::SendErrorToAppR : Exception occurred {0}", ex.Message);
             }
         }
 
@@ -55,10 +55,9 @@ namespace Obrotro.DesktopViewer.Utilities
             // Any value other than "true" in any letter case, including null, selects the
             // on-premises flag; null sorts before "true", so it never reaches the cloud branch.
             if (String.Compare(isCloudStore, "true", StringComparison.OrdinalIgnoreCase) != 0)
-                return ldFeatureflaghelper.isNewLaunchExperienceForSFEnabled();
+                return FeatureFlagHelper.isNewLaunchExperienceForSFEnabled();
 
-            return ldFeatureflaghelper.isNewLaunchExpEnabled();
+            return FeatureFlagHelper.isNewLaunchExpEnabled();
         }
-        public static FeatureFlagDotNetHelper.FeatureFlagDotNetHelper ldFeatureflaghelper = FeatureFlagDotNetHelper.FeatureFlagDotNetHelper.GetFeatureFlagHelper();
     }
 }
