@@ -198,7 +198,8 @@ namespace Obrotro.DesktopViewer.SettingsUI
                         FlashSecurity = SecuritySetting.Enabled; break;
 				}
                 // Flash has no policy-lock or AllowPerisit check, and UpdateControlState never
-                // touches its remember checkbox.
+                // touches its remember checkbox, so it shows the engine's value from here.
+                flashAccelerationRememberSelectionCheckBox.Checked = _FlashSecurityPersist;
                 if (!flashSettings.Enabled)
                 {
                     flashAccelerationOptionsComboBox.Enabled = false;
