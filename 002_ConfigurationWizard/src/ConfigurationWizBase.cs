@@ -15,7 +15,7 @@ namespace ConfigurationWizard
     /// </summary>
     public class ConfiggurationWizBase : Form
     {
-        public String CtxCompanyName = "";
+        public String GalretiaCompanyName = "";
         public String CertCommonName = "";
         public List<Account> discoveredAccounts = new List<Account> ();
         private WizardPageChain m_pageChain;
@@ -306,7 +306,7 @@ namespace ConfigurationWizard
                     // LParam carries a pointer to a null-terminated UTF-16 string owned by the
                     // sender. It is copied right away, while the sender is still blocked on the
                     // message.
-                    IntPtr stringPointer = new IntPtr(m.LParam.ToInt32());
+                    IntPtr stringPointer = m.LParam;
                     string param = Marshal.PtrToStringUni(stringPointer);
 
                     handleAccountInfo(param);
@@ -315,15 +315,15 @@ namespace ConfigurationWizard
                 else if (m.Msg == Receiver.WM_CompanyName)
                 {
 
-                    IntPtr stringPointer = new IntPtr(m.LParam.ToInt32());
-                    CtxCompanyName = Marshal.PtrToStringUni(stringPointer);
+                    IntPtr stringPointer = m.LParam;
+                    GalretiaCompanyName = Marshal.PtrToStringUni(stringPointer);
 
                 }
                 //Get the certificate common name
                 else if (m.Msg == Receiver.WM_CertCommonName)
                 {
 
-                    IntPtr stringPointer = new IntPtr(m.LParam.ToInt32());
+                    IntPtr stringPointer = m.LParam;
                     CertCommonName = Marshal.PtrToStringUni(stringPointer);
 
                 }

@@ -56,7 +56,7 @@ namespace ConfigurationWizard
             this.ConfirmationDescription.AutoSize = true;
             this.ConfirmationDescription.BackColor = System.Drawing.Color.Transparent;
             this.ConfirmationDescription.Font = new System.Drawing.Font("Segoe UI", 12F);
-            this.ConfirmationDescription.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(3)))), ((int)(((byte)(51)))));
+            this.ConfirmationDescription.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(0)))), ((int)(((byte)(3)))), ((int)(((byte)(51)))));
             this.ConfirmationDescription.Location = new System.Drawing.Point(57, 78);
             this.ConfirmationDescription.MaximumSize = new System.Drawing.Size(387, 0);
             this.ConfirmationDescription.Name = "ConfirmationDescription";

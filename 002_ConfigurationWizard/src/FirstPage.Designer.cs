@@ -42,7 +42,7 @@ namespace ConfigurationWizard
             this.WellcomeDescription.AutoSize = true;
             this.WellcomeDescription.BackColor = System.Drawing.Color.Transparent;
             this.WellcomeDescription.Font = new System.Drawing.Font("Segoe UI", 16F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel, ((byte)(0)));
-            this.WellcomeDescription.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(3)))), ((int)(((byte)(51)))));
+            this.WellcomeDescription.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(0)))), ((int)(((byte)(3)))), ((int)(((byte)(51)))));
             this.WellcomeDescription.Name = "WellcomeDescription";
             this.WellcomeDescription.TabIndex = 4;
             

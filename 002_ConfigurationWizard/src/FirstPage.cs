@@ -265,7 +265,7 @@ namespace ConfigurationWizard
 
             // Every accepted branch above sets option, so this fails only if the enum value chosen
             // equals NONE.
-            if (optedOption.option != configType.NONE)
+            if (optedOption.option != configType.None)
             {               
                   enableComponents(false);
                   // The option's enum value is passed as the numeric configuration type, so
@@ -439,7 +439,7 @@ namespace ConfigurationWizard
             // Focus is set again here because the page can be shown again after construction.
             email_textBox.Focus();
             base.pageLoad();
-            ParentWizardForm.ChangeTitleName(Resource.FTUResource.tittle);           
+            ParentWizardForm.ChangeTitleName(ParentWizardForm.startedBySSP ? Resource.FTUResource.Add_Account : Resource.FTUResource.tittle);
             ParentWizardForm.ChangeNextButtonName(Resource.FTUResource.NextButtonText);
             ParentWizardForm.ChangeCancelButtonName(Resource.FTUResource.CancelButtonText);                  
         }
