@@ -34,7 +34,7 @@ public static class AppReceiverDLL
 
     static readonly object s_lock = new object();
     static IntPtr s_window;
-    static bool s_watching;
+    static bool s_watching, s_receiverRunning;
     static int s_configuration;
     static Store s_configured;
 
@@ -80,13 +80,14 @@ public static class AppReceiverDLL
         lock (s_lock)
         {
             s_window = window;
+            s_receiverRunning = ReceiverRunning();
             if (!s_watching)
             {
                 s_watching = true;
                 new Thread(Watch) { IsBackground = true }.Start();
             }
+            return s_receiverRunning;
         }
-        return ReceiverRunning();
     }
 
     public static void UnRegisterAppMonitor()
@@ -325,15 +326,21 @@ public static class AppReceiverDLL
         return null;
     }
 
-    /// <summary>The update of the primary account's store: progress steps, then done (100) or failed (208).</summary>
+    /// <summary>
+    /// The update of the primary account's store, told to the window registered when it began:
+    /// progress steps, then done (100) or failed (208).
+    /// </summary>
     static void Update(Store store)
     {
-        for (int progress = 20; progress < 100; progress += 20)
+        IntPtr window = s_window;
+        for (int progress = 20; progress <= 100; progress += 20)
         {
             Thread.Sleep(500);
-            SetUpdaterProgress(progress);
+            if (s_window != window)
+                return;
+            if (progress < 100)
+                SetUpdaterProgress(progress);
         }
-        Thread.Sleep(500);
         if (store.Reboot)
         {
             Post(WM_USER + 206, new IntPtr(1));
@@ -350,7 +357,6 @@ public static class AppReceiverDLL
 
     static void Watch()
     {
-        bool running = ReceiverRunning();
         while (true)
         {
             Thread.Sleep(500);
@@ -364,7 +370,7 @@ public static class AppReceiverDLL
             }
             try
             {
-                running = Watched(running);
+                Watched();
             }
             catch (Exception e)
             {
@@ -373,8 +379,8 @@ public static class AppReceiverDLL
         }
     }
 
-    /// <summary>Tells the window what changed since the last look; returns whether the Receiver runs.</summary>
-    static bool Watched(bool running)
+    /// <summary>Tells the window what changed since the last look.</summary>
+    static void Watched()
     {
         string exit = Path.Combine(StateFolder, "exit");
         if (File.Exists(exit))
@@ -382,12 +388,12 @@ public static class AppReceiverDLL
             File.Delete(exit);
             Post(WM_USER + 202, IntPtr.Zero);
         }
-        bool now = ReceiverRunning();
-        if (now != running)
+        bool running = ReceiverRunning();
+        if (running != s_receiverRunning)
         {
-            Post(now ? WM_USER + 201 : WM_USER + 200, IntPtr.Zero);
+            s_receiverRunning = running;
+            Post(running ? WM_USER + 201 : WM_USER + 200, IntPtr.Zero);
         }
-        return now;
     }
 
     static bool ReceiverRunning()
