@@ -471,6 +471,7 @@ namespace ControlPanel
             divider.Size = new Size(c.Width - x, 2);
             divider.Location = new Point(x, y);
             divider.BorderStyle = BorderStyle.Fixed3D;
+            c.Controls.Add(divider);
         }
 
         // gets the location below the control passed in without the divider
@@ -828,7 +829,10 @@ namespace ControlPanel
                     {
                         _srGatewaysNames.Add(sbGw.ToString());
                     }
+                    // The enumeration updates the size, so it is reset before the next index.
+                    cbGw = 256;
                 }
+                cbName = 256;
             }
         }
 
@@ -924,7 +928,6 @@ namespace ControlPanel
                 if (applyBtn.Enabled)
                 {
                     applyBtn.PerformClick();
-                    ApplyTabChanges(sender, e);
                     applyOk = !applyBtn.Tag.ToString().Equals("error");
                 }
             }
@@ -2667,7 +2670,7 @@ namespace ControlPanel
                 canEnable = false;
                 // The folder is added to this process's PATH so the ccmsdk.dll imports, declared
                 // by bare file name, can be resolved when first called.
-                string PATH = Environment.GetEnvironmentVariable("path");
+                string PATH = Environment.GetEnvironmentVariable("PATH");
                 bool inPath = PATH.ToLower().Contains(path.ToLower());
                 if (!inPath)
                 {
@@ -3365,7 +3368,7 @@ namespace ControlPanel
                 {
                     try
                     {
-                        System.Diagnostics.Process.Start(url);
+                        System.Diagnostics.Process.Start("xdg-open", url);
                     }
                     catch (Exception)
                     {
@@ -3379,7 +3382,7 @@ namespace ControlPanel
                     {
                         try
                         {
-                            System.Diagnostics.Process.Start(url);
+                            System.Diagnostics.Process.Start("xdg-open", url);
                         }
                         catch (Exception)
                         {
@@ -3425,7 +3428,7 @@ namespace ControlPanel
                     }
                     try
                     {
-                        System.Diagnostics.Process.Start(URL);
+                        System.Diagnostics.Process.Start("xdg-open", URL);
                     }
                     catch (Exception)
                     {
@@ -3445,7 +3448,7 @@ namespace ControlPanel
                         }
                         try
                         {
-                            System.Diagnostics.Process.Start(URL);
+                            System.Diagnostics.Process.Start("xdg-open", URL);
                         }
                         catch (Exception)
                         {
