@@ -91,7 +91,7 @@ namespace Obrotro.Tests.ConfigurationWizard
         {
             string log = Path.Combine(Path.GetTempPath(), "shutdown-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("OBROTRO_SHUTDOWN_LOG", log);
-            Environment.SetEnvironmentVariable("PATH", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/shutdown")) + ":" + Environment.GetEnvironmentVariable("PATH"));
+            Environment.SetEnvironmentVariable("PATH", Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(AccountPagesTests).Assembly.Location), "../../../../stubs/shutdown")) + ":" + Environment.GetEnvironmentVariable("PATH"));
             Registry.SetValue(@"HKEY_LOCAL_MACHINE\Software\Obrotro\Dazzle", "Launcher", "/opt/SelfService");
             try
             {
