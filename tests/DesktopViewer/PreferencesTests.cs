@@ -1,5 +1,7 @@
 using System;
 using System.Drawing;
+using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Obrotro.DesktopViewer.ClientControls;
@@ -93,6 +95,14 @@ namespace Obrotro.Tests.DesktopViewer
                 Get<Button>(dialog.buttons[1], "largeButton").PerformClick();
                 Get<Button>(dialog.buttons[0], "largeButton").PerformClick();
                 Assert.Equal(promptTop, Get<RadioButton>(flash, "buttonPrompt").Top);
+
+                // the link opens the address through the desktop's opener (its stand-in logs it)
+                string stubs = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(PreferencesTests).Assembly.Location), "../../../../stubs"));
+                Environment.SetEnvironmentVariable("PATH", stubs + ":" + Environment.GetEnvironmentVariable("PATH"));
+                Environment.SetEnvironmentVariable("OBROTRO_CONFIG_STORE", Path.GetDirectoryName(EngineStore.StorePath));
+                typeof(FlashPage).GetMethod("linkLabel1_LinkClicked", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(flash, new object[] { null, null });
+                string log = Path.Combine(Path.GetDirectoryName(EngineStore.StorePath), "host.log");
+                WaitFor(() => File.Exists(log) && File.ReadAllText(log).Contains("xdg-open https://example.com/get"));
                 Ok(dialog);
             }
             WaitFor(() => Held("CTXFLS2.FeatureState") == "Prompt");

@@ -118,13 +118,13 @@ namespace Obrotro.DesktopViewer.PreferencesUI
 
         private void FlashSecurityLink_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            Process.Start(this.flashSettings.LearnMoreURL);
+            Process.Start("xdg-open", this.flashSettings.LearnMoreURL);
         }
 
         private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             // Send user to installation site for flash
-            Process.Start(this.flashSettings.DownloadURL);
+            Process.Start("xdg-open", this.flashSettings.DownloadURL);
         }
 
         /// <summary>
