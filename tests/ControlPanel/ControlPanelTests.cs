@@ -289,6 +289,7 @@ namespace Obrotro.Tests.ControlPanelPart
                 s.Click("supportwebsitelink");
                 PanelSession.Until(() => s.HostLog().Contains("xdg-open https://help.example.com/en/guide") && s.HostLog().Contains("xdg-open mailto: help@example.com")
                     && s.HostLog().Contains("xdg-open http://www.example.com/support"));
+                Assert.Single(s.HostLog().Split('\n'), line => line.EndsWith(" xdg-open mailto: help@example.com"));
 
                 s.Switch("menu:About.pane");
                 Assert.Equal("Merchandising server: apps.example.com (connected)", s.Pane.Controls["merchserver"].Text);

@@ -3368,7 +3368,7 @@ namespace ControlPanel
                 {
                     try
                     {
-                        System.Diagnostics.Process.Start("xdg-open", url);
+                        System.Diagnostics.Process.Start("xdg-open", AsOneArgument(url));
                     }
                     catch (Exception)
                     {
@@ -3382,7 +3382,7 @@ namespace ControlPanel
                     {
                         try
                         {
-                            System.Diagnostics.Process.Start("xdg-open", url);
+                            System.Diagnostics.Process.Start("xdg-open", AsOneArgument(url));
                         }
                         catch (Exception)
                         {
@@ -3401,6 +3401,13 @@ namespace ControlPanel
             {
                 MessageBox.Show(global::ControlPanel.Properties.Resources.Help_link_Invalid, Resources.ObrotroProductName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
+        }
+
+        // The opener takes the address as one argument, quoted whatever it holds (Mono splits the
+        // arguments string at unquoted spaces, as in "mailto: " + address).
+        private static string AsOneArgument(string address)
+        {
+            return "\"" + address.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
         }
 
         /*
@@ -3428,7 +3435,7 @@ namespace ControlPanel
                     }
                     try
                     {
-                        System.Diagnostics.Process.Start("xdg-open", URL);
+                        System.Diagnostics.Process.Start("xdg-open", AsOneArgument(URL));
                     }
                     catch (Exception)
                     {
@@ -3448,7 +3455,7 @@ namespace ControlPanel
                         }
                         try
                         {
-                            System.Diagnostics.Process.Start("xdg-open", URL);
+                            System.Diagnostics.Process.Start("xdg-open", AsOneArgument(URL));
                         }
                         catch (Exception)
                         {

@@ -118,13 +118,19 @@ namespace Obrotro.DesktopViewer.PreferencesUI
 
         private void FlashSecurityLink_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            Process.Start("xdg-open", this.flashSettings.LearnMoreURL);
+            Process.Start("xdg-open", AsOneArgument(this.flashSettings.LearnMoreURL));
+        }
+
+        // The opener takes the address as one argument, quoted whatever it holds.
+        private static string AsOneArgument(string address)
+        {
+            return "\"" + address.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
         }
 
         private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             // Send user to installation site for flash
-            Process.Start("xdg-open", this.flashSettings.DownloadURL);
+            Process.Start("xdg-open", AsOneArgument(this.flashSettings.DownloadURL));
         }
 
         /// <summary>
