@@ -309,9 +309,19 @@ public static class AppReceiverDLL
         return ReadStores().Find(match);
     }
 
+    /// <summary>The store being configured when it holds the account, else the store it was added from.</summary>
     static Store FindStoreOfAccount(string accountId)
     {
-        return FindStore(s => s.Accounts.Exists(a => a.Split(':')[0] == accountId));
+        Predicate<string> isAccount = a => a.Split(':')[0] == accountId;
+        Store configured;
+        lock (s_lock)
+        {
+            configured = s_configured;
+        }
+        if (configured != null && configured.Accounts.Exists(isAccount))
+            return configured;
+        string added = File.Exists(AccountsPath) ? Array.Find(File.ReadAllLines(AccountsPath), line => line.Contains(" ") && isAccount(line.Split(new[] { ' ' }, 2)[1])) : null;
+        return FindStore(s => added == null ? s.Accounts.Exists(isAccount) : s.Address == added.Split(' ')[0]);
     }
 
     static string[] PrimaryAccount()

@@ -1,13 +1,15 @@
 // STAND-IN for the Windows named mutex, which Mono keeps inside one process: the control panel's
-// Main asks for "Local\PrefPanelSingleInstMutex" to learn whether another copy already runs. It
-// is compiled into the control panel, in its namespace, so Main's "new Mutex(...)" gets it. Only
-// what Main calls: the mutex is an exclusive flock on a file named after the mutex and the user in
-// the temp folder, held until the process ends; createdNew tells whether this process got it.
+// Main asks for "Local\PrefPanelSingleInstMutex", the configuration wizard's for
+// "Local\FTUSingleInstMutex", to learn whether another copy already runs. It is compiled into
+// both, in System.Threading, so that their Main's "new Mutex(...)" gets it in place of mscorlib's
+// (warning CS0436). Only what Main calls: the mutex is an exclusive flock on a file named after the
+// mutex and the user in the temp folder, held until the process ends; createdNew tells whether this
+// process got it.
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
 
-namespace ControlPanel
+namespace System.Threading
 {
     sealed class Mutex
     {

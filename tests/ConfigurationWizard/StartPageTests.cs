@@ -1,4 +1,6 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using ConfigurationWizard;
@@ -34,6 +36,31 @@ namespace Obrotro.Tests.ConfigurationWizard
                 Assert.Equal(WizardPageType.Installer, session.Page);
                 session.Control<Button>("NextButton").PerformClick();
                 Assert.Equal(WizardPageType.Start, session.Page);
+            }
+            using (WizardSession session = new WizardSession(Stores))
+            {
+                // As started twice: the second finds the first's mutex and exits without a window.
+                ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + typeof(ConfiggurationWizBase).Assembly.Location + "\"") { UseShellExecute = false };
+                start.EnvironmentVariables["TMPDIR"] = session.Folder;
+                string log = Path.Combine(session.Folder, "ConfigurationWizard.txt");
+                using (Process first = Process.Start(start))
+                {
+                    try
+                    {
+                        session.Until(() => File.Exists(log) && File.ReadAllText(log).Contains("Register"), 20000);
+                        using (Process second = Process.Start(start))
+                        {
+                            Assert.True(second.WaitForExit(20000));
+                        }
+                        Assert.False(first.HasExited);
+                        Assert.Single(File.ReadAllLines(log), line => line.Contains("Register"));
+                    }
+                    finally
+                    {
+                        first.Kill();
+                        first.WaitForExit();
+                    }
+                }
             }
         }
 
