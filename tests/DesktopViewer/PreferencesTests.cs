@@ -147,21 +147,34 @@ namespace Obrotro.Tests.DesktopViewer
             Assert.Equal("true", Held("AudioIn.Remember"));
         }
 
-        [Fact]
-        public void MicrophonePolicyLocksThePageAndNothingUnchangedIsSaved()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void MicrophonePolicyLocksThePageAllowPersistTheRememberBoxAndNothingUnchangedIsSaved(bool policyLocked)
         {
-            Seed("AudioIn.Setting=None");
-            LockPolicy();
+            Seed("AudioIn.Setting=None", "AudioIn.Remember=true", "AudioIn.AllowPersist=false");
+            if (policyLocked)
+                LockPolicy();
             using (PreferencesDialog dialog = OpenDialog())
             {
                 MicWebcamPage mic = Page<MicWebcamPage>(dialog, 1);
+                CheckBox remember = Get<CheckBox>(mic, "rememberCheckBox");
                 Assert.True(Get<RadioButton>(mic, "buttonOff").Checked);
-                Assert.False(Get<RadioButton>(mic, "buttonOff").Enabled);
-                Assert.False(Get<RadioButton>(mic, "buttonUse").Enabled);
-                Assert.False(Get<CheckBox>(mic, "rememberCheckBox").Enabled);
+                Assert.Equal(!policyLocked, Get<RadioButton>(mic, "buttonOff").Enabled);
+                Assert.Equal(!policyLocked, Get<RadioButton>(mic, "buttonUse").Enabled);
+                Assert.False(remember.Enabled);
+                Assert.True(remember.Checked);
+                if (!policyLocked)
+                {
+                    Get<RadioButton>(mic, "buttonUse").Checked = true;
+                    Assert.False(remember.Enabled);
+                    Assert.True(remember.Checked);
+                }
                 Ok(dialog);
             }
-            Assert.Null(Held("AudioIn.Enabled"));
+            Assert.Equal(policyLocked ? "None" : "Read", Held("AudioIn.Setting"));
+            Assert.Equal("true", Held("AudioIn.Remember"));
+            Assert.Equal(policyLocked ? null : "true", Held("AudioIn.Enabled"));
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Obrotro.Tests.DesktopViewer
         [Fact]
         public void SecurityPageShowsTheEngineAndSavesOnlyWhatChanged()
         {
-            Seed("CDM.Setting=Read", "CDM.Remember=true", "Flash.Setting=Read_Write", "Flash.Remember=false", "AudioIn.Setting=None", "AudioIn.AllowPersist=false");
+            Seed("CDM.Setting=Read", "CDM.Remember=true", "Flash.Setting=Read_Write", "Flash.Remember=false", "AudioIn.Setting=None", "AudioIn.AllowPersist=false", "AudioIn.Remember=true");
             SecurityPage page = new SecurityPage { clientControl = new ClientControl() };
             Assert.Equal(SecuritySetting.ReadOnly, page.FileAccessSecurity);
             Assert.Equal(SecuritySetting.Enabled, page.FlashSecurity);
@@ -26,6 +26,7 @@ namespace Obrotro.Tests.DesktopViewer
             Assert.True(page.FileAccessSecurityPersist);
             Assert.False(page.FlashSecurityPersist);
             Assert.False(Get<CheckBox>(page, "microphoneRememberSelectionCheckBox").Enabled);
+            Assert.True(page.MicrophoneSecurityPersist);
 
             page.FileAccessSecurity = SecuritySetting.Prompt;
             Assert.False(Get<CheckBox>(page, "fileAccessRememberSelectionCheckBox").Enabled);
@@ -40,11 +41,22 @@ namespace Obrotro.Tests.DesktopViewer
         [Fact]
         public void SecurityPolicyLocksFilesAndMicrophoneNotFlash()
         {
+            Seed("CDM.Setting=Read", "CDM.Remember=true", "AudioIn.Setting=Read");
             LockPolicy();
             SecurityPage page = new SecurityPage { clientControl = new ClientControl() };
             Assert.False(Get<ComboBox>(page, "fileAccessOptionsComboBox").Enabled);
             Assert.False(Get<ComboBox>(page, "microphoneOptionsComboBox").Enabled);
             Assert.True(Get<ComboBox>(page, "flashAccelerationOptionsComboBox").Enabled);
+
+            // the locked remember boxes stay locked, also when the user changes Flash
+            page.FlashSecurity = SecuritySetting.Disabled;
+            Assert.False(Get<CheckBox>(page, "fileAccessRememberSelectionCheckBox").Enabled);
+            Assert.True(Get<CheckBox>(page, "fileAccessRememberSelectionCheckBox").Checked);
+            Assert.False(Get<CheckBox>(page, "microphoneRememberSelectionCheckBox").Enabled);
+            page.SaveSettings();
+            Assert.Equal("None", Held("Flash.Setting"));
+            Assert.Null(Held("CDM.Enabled"));
+            Assert.Null(Held("AudioIn.Enabled"));
         }
 
         static Queue<UsbDeviceData> Devices(params string[] statuses)

@@ -57,6 +57,7 @@ namespace Obrotro.DesktopViewer.PreferencesUI
             
             this.rememberCheckBox.Enabled = securitySettings.AllowPerisit;
             this.rememberCheckBox.Checked = securitySettings.Remember;
+            this.storedValueWhenPrompt = securitySettings.Remember;
             // Both Read and Read_Write map to "use". Saving from the buttons only ever writes
             // Read.
             switch (securitySettings.securitySetting)
@@ -98,12 +99,12 @@ namespace Obrotro.DesktopViewer.PreferencesUI
         /// </summary>
         private void buttonSelected(object sender, EventArgs e)
         {
-            // A box that is disabled only by policy also gets unlocked here, and then takes on the
-            // stored value, which is false before any Prompt selection.
+            // A box that is disabled by AllowPerisit keeps the stored value, the engine's until a
+            // Prompt selection, and stays locked.
             if (this.rememberCheckBox.Enabled == false)
             {
                 this.rememberCheckBox.Checked = storedValueWhenPrompt;
-                this.rememberCheckBox.Enabled = true;
+                this.rememberCheckBox.Enabled = securitySettings.AllowPerisit;
             }
             if (buttonPrompt.Checked)
             {

@@ -175,11 +175,12 @@ namespace Obrotro.DesktopViewer.SettingsUI
                     fileAccessRememberSelectionCheckBox.Enabled = false;
                     fileAccessOptionsComboBox.Enabled = false;
                 }
-                // Persisting disallowed disables only the checkbox; the option can still be
-                // changed.
+                // Persisting disallowed disables only the checkbox, which shows the engine's value
+                // (UpdateControlState skips it); the option can still be changed.
                 if(cdmSettings.AllowPerisit==false)
                 {
                     fileAccessRememberSelectionCheckBox.Enabled = false;
+                    fileAccessRememberSelectionCheckBox.Checked = _FileAccessSecurityPersist;
                 }
                 #endregion
 
@@ -229,6 +230,7 @@ namespace Obrotro.DesktopViewer.SettingsUI
                 if(audioSettings.AllowPerisit==false)
                 {
                     microphoneRememberSelectionCheckBox.Enabled = false;
+                    microphoneRememberSelectionCheckBox.Checked = _MicrophoneSecurityPersist;
                 }
                 #endregion
             }
@@ -249,9 +251,6 @@ namespace Obrotro.DesktopViewer.SettingsUI
                 case SecuritySetting.ReadWrite: cdmSettings.securitySetting = SecuritySettings.icoSecuritySetting.Read_Write; break;
             }
             cdmSettings.Remember = FileAccessSecurityPersist;
-            // Enabled is saved from whether the combo box is enabled. A section locked by policy
-            // or by Enabled = false is written back as disabled.
-            cdmSettings.Enabled = fileAccessOptionsComboBox.Enabled;
 
             #endregion
             #region Flash Acceleration
@@ -262,7 +261,6 @@ namespace Obrotro.DesktopViewer.SettingsUI
                 case SecuritySetting.Enabled: flashSettings.securitySetting = SecuritySettings.icoSecuritySetting.Read; break;
             }
             flashSettings.Remember = FlashSecurityPersist;
-            flashSettings.Enabled = flashAccelerationOptionsComboBox.Enabled;
             #endregion
             #region Microphone
             switch (MicrophoneSecurity)
@@ -272,7 +270,6 @@ namespace Obrotro.DesktopViewer.SettingsUI
                 case SecuritySetting.Enabled: audioSettings.securitySetting = SecuritySettings.icoSecuritySetting.Read; break;
             }
             audioSettings.Remember = MicrophoneSecurityPersist;
-            audioSettings.Enabled = microphoneOptionsComboBox.Enabled;
             #endregion
 
             // Without a clientControl the settings objects are updated but not sent. Each one is
@@ -305,9 +302,10 @@ namespace Obrotro.DesktopViewer.SettingsUI
             TaggedItem<SecuritySetting> prompt = tagToItem[SecuritySetting.Prompt];
             // Whenever Prompt is selected, the remember box is forced checked and greyed out. The
             // user's own choice lives in the _...Persist fields and is put back when another
-            // option is picked. A false AllowPerisit skips its whole block, so a box disabled for
-            // that reason is never enabled again here.
-            if (cdmSettings.AllowPerisit == true)
+            // option is picked. A false AllowPerisit, or an option locked by policy or by
+            // Enabled = false, skips its whole block, so a box disabled for that reason is never
+            // enabled again here.
+            if (cdmSettings.AllowPerisit == true && fileAccessOptionsComboBox.Enabled)
             {
                 if (fileAccessOptionsComboBox.SelectedItem == prompt)
                 {
@@ -320,7 +318,7 @@ namespace Obrotro.DesktopViewer.SettingsUI
                     fileAccessRememberSelectionCheckBox.Checked = _FileAccessSecurityPersist;
                 }
             }
-            if (audioSettings.AllowPerisit == true)
+            if (audioSettings.AllowPerisit == true && microphoneOptionsComboBox.Enabled)
             {
                 if (microphoneOptionsComboBox.SelectedItem == prompt)
                 {
