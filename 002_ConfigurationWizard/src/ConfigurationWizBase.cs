@@ -587,6 +587,8 @@ namespace ConfigurationWizard
             if (Receiver.getprocessLocation(ref location))
             {
                 //x-width of wizard/2, y-height of wizard/2
+                // Placed by hand, so showing the form does not centre it on the screen instead.
+                StartPosition = FormStartPosition.Manual;
                 this.Location = new System.Drawing.Point(location.X - Width / 2, location.Y - Height / 2);
             }
         }

@@ -124,10 +124,12 @@ namespace ConfigurationWizard
                 Microsoft.Win32.RegistryKey cwgConfigKey =
                     Microsoft.Win32.Registry.LocalMachine.OpenSubKey(cwgConfigKeyName);
 
-                string sspPath = (string)cwgConfigKey.GetValue("Launcher");
+                string sspPath = (string)cwgConfigKey.GetValue("Launcher") ?? throw new InvalidOperationException("No Launcher value");
                 sspPath += " -showAppPicker";
 
                 runOnceKey.SetValue("SelfService.exe", sspPath);
+                runOnceKey.Close();
+                cwgConfigKey.Close();
             }
             catch (Exception e)
             {

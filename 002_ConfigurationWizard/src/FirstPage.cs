@@ -144,7 +144,8 @@ namespace ConfigurationWizard
                 enableComponents(false);
 
                 Process[] processes = Process.GetProcessesByName("Receiver");
-                AllowSetForegroundWindow(processes[0].Id);
+                if (processes.Length > 0)
+                    AllowSetForegroundWindow(processes[0].Id);
             }
         }
         public Boolean IsEmailValid(string Email)
@@ -234,7 +235,8 @@ namespace ConfigurationWizard
             // This lets the Receiver process take the foreground, so its windows can appear in
             // front of the wizard during configuration.
             Process[] processes = Process.GetProcessesByName("Receiver");
-            AllowSetForegroundWindow(processes[0].Id);
+            if (processes.Length > 0)
+                AllowSetForegroundWindow(processes[0].Id);
 
             // The e-mail check runs first, so input that is both a valid e-mail and a valid
             // address is treated as e-mail discovery.
@@ -338,7 +340,7 @@ namespace ConfigurationWizard
                     }
                     else
                     {
-                        Trace.WriteLine("InstallScope under HKLM has an invalid value for a machine wide key: {0}", LscopeValue);
+                        Trace.WriteLine(String.Format("InstallScope under HKLM has an invalid value for a machine wide key: {0}", LscopeValue));
                         iScope = InstallScope.Undetermined;
                     }
                     Lkey.Close();
@@ -361,7 +363,7 @@ namespace ConfigurationWizard
                     }
                     else
                     {
-                        Trace.WriteLine("InstallScope under HKCU has an invalid value  {0}", scopeValue);
+                        Trace.WriteLine(String.Format("InstallScope under HKCU has an invalid value  {0}", scopeValue));
                         iScope = InstallScope.Undetermined;
                     }
 

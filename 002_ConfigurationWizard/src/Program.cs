@@ -39,11 +39,11 @@ namespace ConfigurationWizard
                 RegistryKey customActionDataKey= Registry.CurrentUser;
                 RegistryKey regKey = customActionDataKey.OpenSubKey(customActionDataKeyName);
                 string keyValue = (string)regKey.GetValue("IsFinished");
+                regKey.Close();
                 if (keyValue.Equals("true"))
                 {
                     isFinished = true;
                 }
-                regKey.Close();
             }
             catch(Exception e)
             {

@@ -177,6 +177,9 @@ namespace Obrotro.Tests.ConfigurationWizard
                 session.StopReceiver();
                 session.Start();
                 Assert.False(global::ConfigurationWizard.Receiver.IsRegestered());
+                // Next with no Receiver running still hands the address on and waits
+                session.Submit("apps.example.test");
+                Assert.False(session.PageControl<TextBox>("email_textBox").Enabled);
                 session.StartReceiver();
                 session.Until(() => global::ConfigurationWizard.Receiver.IsRegestered());
             }

@@ -85,11 +85,12 @@ namespace Obrotro.Tests.ControlPanelPart
                 s.Seed(true, "VPNInstalled=true", "VPNIsFB=true");
                 s.Seed(false, "Inventory\\VPNLocations\\Head Office\\Address=https://gw-head.example.com",
                     "Inventory\\VPNLocations\\Branch\\Address=https://gw-branch.example.com",
+                    "Inventory\\VPNLocations\\Regional Office\\Address=https://gw-regional.example.com", "Inventory\\VPNLocations\\Regional Office\\DefaultLocation=true",
                     "Inventory\\ProxyEnabled=true", "Inventory\\ProxyOverrideDefault=true",
                     "Inventory\\ProxyAddress=proxy.example.com", "Inventory\\ProxyPort=8080");
                 s.Open("menu:NetworkPane.pane");
                 ComboBox gateways = (ComboBox)s.Find("comboAG");
-                Assert.Equal(new[] { "(Default)", "Head Office", "Branch" }, gateways.Items.Cast<string>());
+                Assert.Equal(new[] { "(Default)", "Head Office", "Branch", "Regional Office" }, gateways.Items.Cast<string>());
                 Assert.Equal("proxy.example.com", s.Find("tbProxy").Text);
 
                 gateways.SelectedIndex = 2;
@@ -99,6 +100,11 @@ namespace Obrotro.Tests.ControlPanelPart
                 Assert.Contains("Inventory\\VPNAddress=https://gw-branch.example.com", s.Part(false));
                 Assert.Contains("Inventory\\ProxyPort=3128", s.Part(false));
                 Assert.False(s.Button("btApply").Enabled);
+
+                // (Default) takes the default location, whose name is longer than the one before it
+                gateways.SelectedIndex = 0;
+                s.Click("btApply");
+                Assert.Contains("Inventory\\VPNAddress=https://gw-regional.example.com", s.Part(false));
 
                 TextBox port = (TextBox)s.Find("tbProxyPort");
                 port.Text = "70000";
@@ -192,6 +198,8 @@ namespace Obrotro.Tests.ControlPanelPart
                     "Inventory\\" + Viewer + "\\Menu=push id=1 \"Open Desktop\"\\npop\\npush id=2 state=disabled \"Disconnect\"\\npop",
                     "Inventory\\" + Sync + "\\Name=File Sync");
                 s.Seed(false, "Inventory\\" + Sync + "\\StartCommand=/usr/bin/filesync");
+                // the status thread must leave the grid to the UI thread
+                Control.CheckForIllegalCrossThreadCalls = true;
                 s.Open("menu:PluginPane.pane");
                 DataGridView grid = (DataGridView)s.Find("pluginList");
                 Assert.Equal(new[] { "File Sync", "Desktop Viewer (1.2)" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value));
@@ -251,16 +259,19 @@ namespace Obrotro.Tests.ControlPanelPart
         }
 
         [Fact]
-        public void APaneDllInTheCurrentFolderAddsItsPane()
+        public void APaneDllInTheProgramsFolderAddsItsPaneAndOneInTheCurrentFolderNone()
         {
             string folder = Environment.CurrentDirectory;
+            string pane = Path.Combine(PanelSession.Root, "examples", "ExamplePane", "bin", PanelSession.Bin.Parent.Name, "net48", "ExamplePane.dll");
             using (PanelSession s = new PanelSession())
             {
                 try
                 {
-                    File.Copy(Path.Combine(PanelSession.Root, "examples", "ExamplePane", "bin", PanelSession.Bin.Parent.Name, "net48", "ExamplePane.dll"), Path.Combine(s.Store, "ExamplePane.dll"));
+                    File.Copy(pane, Path.Combine(PanelSession.Bin.FullName, "ExamplePane.dll"), true);
+                    File.Copy(pane, Path.Combine(s.Store, "CurrentFolderPane.dll"));
                     Environment.CurrentDirectory = s.Store;
                     s.Open();
+                    Assert.False(s.Form.Controls.ContainsKey("menu:CurrentFolderPane.dll"));
                     Assert.Equal("E&xample", s.Form.Controls["menu:ExamplePane.dll"].Text);
                     s.Form.clickLabel(s.Form.SetActiveMenu("menu:ExamplePane.dll"), null);
                     Assert.Equal("Example pane", s.Pane.Controls["exampleTitle"].Text);
@@ -268,6 +279,7 @@ namespace Obrotro.Tests.ControlPanelPart
                 finally
                 {
                     Environment.CurrentDirectory = folder;
+                    File.Delete(Path.Combine(PanelSession.Bin.FullName, "ExamplePane.dll"));
                 }
             }
         }

@@ -214,6 +214,7 @@ namespace Obrotro.Tests.ControlPanelPart
                 Form.Dispose();
             }
             Application.DoEvents();
+            Control.CheckForIllegalCrossThreadCalls = false;
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", null);
             Directory.Delete(Store, true);
         }

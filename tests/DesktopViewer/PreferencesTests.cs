@@ -64,7 +64,7 @@ namespace Obrotro.Tests.DesktopViewer
                 Raise(dialog.buttons[1], "OnMouseEnter", EventArgs.Empty);
                 Assert.Equal(SystemColors.Highlight, dialog.buttons[1].BackColor);
                 Raise(dialog.buttons[1], "OnMouseLeave", EventArgs.Empty);
-                Assert.Equal(SystemColors.Control, dialog.buttons[1].BackColor);
+                Assert.Equal(Color.Transparent, dialog.buttons[1].BackColor);
 
                 Get<Button>(dialog.buttons[1], "largeButton").PerformClick();
                 Assert.False(flash.Visible);
@@ -106,6 +106,21 @@ namespace Obrotro.Tests.DesktopViewer
                 Ok(dialog);
             }
             WaitFor(() => Held("CTXFLS2.FeatureState") == "Prompt");
+        }
+
+        [Fact]
+        public void AnUnknownFlashStateFromTheEngineIsAnsweredAsPrompt()
+        {
+            Seed("CTXFLS2.FeatureState=Sometimes");
+            flashManager = new FlashManager(new IcaControl(), null);
+            flashThread = new Thread(flashManager.Go);
+            flashThread.Start();
+            WaitFor(() => flashManager.IsActive);
+            FlashSettings settings = null;
+            Thread asking = new Thread(() => settings = flashManager.RetrieveSettings()) { IsBackground = true };
+            asking.Start();
+            Assert.True(asking.Join(10000));
+            Assert.Equal(FlashFeatureState.Prompt, settings.FeatureState);
         }
 
         [Fact]

@@ -123,6 +123,13 @@ namespace Obrotro.Tests.DesktopViewer
 
                 page.HideOverlaySpinner();
                 Assert.False(overlay.Visible);
+
+                // off and on again: the pane goes back to the reused overlay
+                page.OverlaySpinner(false);
+                Assert.Same(logOn, pane.Parent);
+                page.OverlaySpinner(true);
+                Assert.Same(overlay, pane.Parent);
+                Assert.True(overlay.Visible);
             }
         }
 

@@ -1160,8 +1160,8 @@ namespace ControlPanel
         {
             bool entryTabChanged = c_TabChanged;
 
-            c_NetworkTabData = false;
             SaveTabDataLocally(sender);
+            c_NetworkTabData = false;
             Control c = sender as Control;
             ControlPanel mainForm = c.Parent as ControlPanel;
             DoubleBufferedPanel mainPane = mainForm.CreateMainPane();
@@ -1430,6 +1430,9 @@ namespace ControlPanel
                             }
                         }
                         i++;
+                        // The enumeration call updates cbMaxName, so it is reset before the next
+                        // index.
+                        cbMaxName = (UInt32)sbName.Capacity;
                     }
                 }
 
@@ -2404,6 +2407,7 @@ namespace ControlPanel
                         fontCol = GenericTextHighlight;
                         // Paint highlight background
                         e.Graphics.FillRectangle(b, e.CellBounds);
+                        b.Dispose();
                         // Paint glowing edge for rollover
                         Pen p = new Pen(PluginHighlightHigh);
                         e.Graphics.DrawRectangle(p, e.CellBounds);
@@ -2649,6 +2653,7 @@ namespace ControlPanel
             if (RegInstallFolder != null)
             {
                 string path = RegInstallFolder.GetValue("InstallFolder").ToString();
+                RegInstallFolder.Close();
 
                 // File names are appended directly, so the folder must end with a separator. It is
                 // returned only if ccmsdk.dll exists there.
@@ -3163,7 +3168,9 @@ namespace ControlPanel
                             CfgGetUInt(false, pluginStoreKey + "StatusCode", statusCode, ref statusCode);
                             CfgGetUInt(false, pluginStoreKey + "StatusSubCode", statusSubCode, ref statusSubCode);
                         }
-                        statusCell.Value = GetMessageFromStatus((int)statusCode, (int)statusSubCode);
+                        string status = GetMessageFromStatus((int)statusCode, (int)statusSubCode);
+                        // The cell belongs to the UI thread, so it is set there.
+                        p.Invoke(new MethodInvoker(delegate { statusCell.Value = status; }));
                     }
                 }
                 Thread.Sleep(5 * 1000);    // Update every 5 seconds
@@ -3970,10 +3977,10 @@ namespace ControlPanel
         {
             try
             {
-                // Every DLL in the working directory is tried. Anything that fails to load, or has
+                // Every DLL in the program's folder is tried. Anything that fails to load, or has
                 // no class whose name starts with "CRCTL", yields "" and so stays off the menu.
                 // The first matching class supplies the title.
-                Assembly paneAssembly = Assembly.LoadFrom(file);
+                Assembly paneAssembly = Assembly.LoadFrom(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), file));
                 foreach (Type paneType in paneAssembly.GetTypes())
                 {
                     if (paneType.IsClass && paneType.Name.StartsWith("CRCTL"))
@@ -3994,7 +4001,7 @@ namespace ControlPanel
         {
             try
             {
-                Assembly paneAssembly = Assembly.LoadFrom(file);
+                Assembly paneAssembly = Assembly.LoadFrom(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), file));
                 // Unlike GetPaneName, every matching class populates the pane, fonts first and
                 // content last.
                 foreach (Type paneType in paneAssembly.GetTypes())
@@ -4417,9 +4424,9 @@ namespace ControlPanel
                               null, false);
             paneMapping.Add("PluginPane.pane", PluginPane);
 
-            // File names are relative to the current directory, which is the same base
-            // Assembly.LoadFrom uses for the bare names passed to GetPaneName and PopulatePane.
-            DirectoryInfo dir = new DirectoryInfo(".");
+            // Pane DLLs come from the program's own folder, never the current directory; GetPaneName
+            // and PopulatePane load the bare names passed to them from that folder too.
+            DirectoryInfo dir = new DirectoryInfo(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location));
             FileInfo[] dlls = dir.GetFiles("*.dll");
 
             foreach (FileInfo file in dlls)

@@ -204,6 +204,8 @@ namespace Obrotro.DesktopViewer
 				{
 					spinnerOverlay = createSpinnerOverlay();
 				}
+				// Taking the pane back from the logon panel, where turning the overlay off put it.
+				spinnerOverlay.Controls.Add(spinnerPane);
 
 
 				// The panel is left empty, so only the painted background shows in the box area.
@@ -293,6 +295,10 @@ namespace Obrotro.DesktopViewer
 			if (disposing && components != null)
 			{
 				components.Dispose();
+			}
+			if (disposing && spinnerOverlay != null)
+			{
+				spinnerOverlay.Dispose();
 			}
 			base.Dispose(disposing);
 		}

@@ -139,8 +139,11 @@ namespace Obrotro.DesktopViewer
                     {
                         // Return a friendly version of the SID.
                         TOKEN_PRIMARY_GROUP PrimaryGroupToken = (TOKEN_PRIMARY_GROUP)Marshal.PtrToStructure(pPrimaryGroup, typeof(TOKEN_PRIMARY_GROUP));
-                        byte[] bytes = new byte[dwLength];
-                        Marshal.Copy(PrimaryGroupToken.PrimaryGroup, bytes, 0, (int)dwLength);
+                        // The SID lies inside the same buffer, after the structure, so only the bytes
+                        // from it to the buffer's end are copied.
+                        int sidLength = (int)dwLength - (int)(PrimaryGroupToken.PrimaryGroup.ToInt64() - pPrimaryGroup.ToInt64());
+                        byte[] bytes = new byte[sidLength];
+                        Marshal.Copy(PrimaryGroupToken.PrimaryGroup, bytes, 0, sidLength);
                         // SecurityIdentifier takes the SID length from the SID's own header, so
                         // bytes after it are ignored.
                         SecurityIdentifier sidToken = new SecurityIdentifier(bytes, 0);

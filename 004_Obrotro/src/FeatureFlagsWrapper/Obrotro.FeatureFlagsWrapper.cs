@@ -1243,7 +1243,7 @@ namespace Obrotro.FeatureFlagsWrapper
             }
 
             // if we encounter an error, we will return a dictionary with all the status as true
-            Dictionary<String, Boolean> dictOfPluginsDefault = pluginIds.ToDictionary(pluginId => pluginId, pluginId => true);
+            Dictionary<String, Boolean> dictOfPluginsDefault = pluginIds.Where(pluginId => pluginId != null).Distinct().ToDictionary(pluginId => pluginId, pluginId => true);
             // The caller's reference is pointed at the all-true map before any native work starts,
             // so every early return below leaves that map in place.
             dictOfPlugins = dictOfPluginsDefault;

@@ -45,9 +45,12 @@ namespace Obrotro.DesktopViewer.Ctxfls2 {
                                 if (attributeValue != null) {
                                     SettingsData.FeatureStateReadOnly = attributeValue.ToLower() == "true";
                                 }
-                                // Enum.Parse throws unless the text names a FlashFeatureState
-                                // member.
-                                SettingsData.FeatureState = (FlashFeatureState)Enum.Parse(typeof(FlashFeatureState), XmlReader.ReadString());
+                                // Text that names no FlashFeatureState member keeps the earlier
+                                // state.
+                                FlashFeatureState featureState;
+                                if (Enum.TryParse(XmlReader.ReadString(), out featureState)) {
+                                    SettingsData.FeatureState = featureState;
+                                }
                             }
                             if (XmlReader.ReadToFollowing("DownloadURL")) {
                                 SettingsData.DownloadURL = XmlReader.ReadString();
@@ -130,9 +133,13 @@ namespace Obrotro.DesktopViewer.Ctxfls2 {
         /// FlashManager the FlashManagerStopped event is invoked to notify them of the event.
         /// </summary>
         public override void Stop() {
-            // IsActiveChanged is raised even if already inactive.
+            // IsActiveChanged is raised even if already inactive. PipeStateChange then sees the
+            // channel inactive, so a RetrieveSettings call still waiting is freed here.
             this.IsActive = false;
             this.OnIsActiveChanged();
+            Monitor.Enter(SettingsData);
+            Monitor.Pulse(SettingsData);
+            Monitor.Exit(SettingsData);
             this.OnFlashManagerStopped();
             base.Stop();
         }

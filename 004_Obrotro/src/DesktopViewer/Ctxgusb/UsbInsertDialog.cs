@@ -199,6 +199,10 @@ namespace Obrotro.DesktopViewer.Ctxgusb
             {
                 components.Dispose();
             }
+            if (disposing && (background != null))
+            {
+                background.Dispose();
+            }
             base.Dispose(disposing);
         }
 

@@ -15,8 +15,8 @@ namespace Obrotro.DesktopViewer.PreferencesUI
         PreferencesPage preferencesPage;
         private Color hoverNormal = SystemColors.Highlight;
         private Color hoverSelected = SystemColors.ControlDarkDark;
-        private Color standardNormal = SystemColors.Control;
-        private Color standardSelected = SystemColors.ControlDark;
+        private Color standardNormal = Color.Transparent;
+        private Color standardSelected = SystemColors.ControlLightLight;
 
         /// <summary>
         /// Constructor.

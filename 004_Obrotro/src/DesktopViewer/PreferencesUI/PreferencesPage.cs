@@ -62,6 +62,10 @@ namespace Obrotro.DesktopViewer.PreferencesUI
                 Trace.WriteLine("default value for InstantiatedSecurityPolicyEditable not defined");
                 return true;
             }
+            finally
+            {
+                reg_security_policy_editable.Close();
+            }
         }
   
         #region Component Designer generated code

@@ -398,6 +398,10 @@ namespace Obrotro.DesktopViewer.SettingsUI
                     Trace.WriteLine("default value for InstantiatedSecurityPolicyEditable not defined");
                     return true;
                 }
+                finally
+                {
+                    registrySubKey.Close();
+                }
             }
         }
 
