@@ -388,6 +388,11 @@ namespace Obrotro.Tests.ControlPanelPart
 
                 PanelSession.Answer(DialogResult.Yes, () => s.Click("clearpasswords"));
                 Assert.Equal("", File.ReadAllText(credentials));
+
+                // the panel let its connection go, so no call back reaches what is collected
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                ObrotroAuthManagerSDK.AuthManagerSDK.ReportWindowStatus(1, 42);
             }
         }
     }

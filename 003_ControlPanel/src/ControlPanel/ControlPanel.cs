@@ -1637,6 +1637,8 @@ namespace ControlPanel
                     }
                     Connection authConnection = ConnectionManager.CreateConnection("Receiver.ControlPanel");
                     authConnection.ClearAllCredentials();
+                    // Released, so the auth manager keeps no call back into it once it is collected.
+                    authConnection.Dispose();
                     if (!c_AuthManInitialised)
                     {
                         ConnectionManager.Uninitialize();
