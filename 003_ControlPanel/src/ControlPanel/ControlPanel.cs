@@ -387,6 +387,8 @@ namespace ControlPanel
         private static Form c_Form = null;
 
         private static bool c_NetworkTabData = false;
+        // Pane DLLs are taken from the program's own folder.
+        private static readonly string PaneFolder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
         private static bool c_TabChanged = false;
 
         private static Dictionary<string, bool> c_BoolDictionary = new Dictionary<string, bool>();
@@ -3982,7 +3984,7 @@ namespace ControlPanel
                 // Every DLL in the program's folder is tried. Anything that fails to load, or has
                 // no class whose name starts with "CRCTL", yields "" and so stays off the menu.
                 // The first matching class supplies the title.
-                Assembly paneAssembly = Assembly.LoadFrom(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), file));
+                Assembly paneAssembly = Assembly.LoadFrom(Path.Combine(PaneFolder, file));
                 foreach (Type paneType in paneAssembly.GetTypes())
                 {
                     if (paneType.IsClass && paneType.Name.StartsWith("CRCTL"))
@@ -4003,7 +4005,7 @@ namespace ControlPanel
         {
             try
             {
-                Assembly paneAssembly = Assembly.LoadFrom(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), file));
+                Assembly paneAssembly = Assembly.LoadFrom(Path.Combine(PaneFolder, file));
                 // Unlike GetPaneName, every matching class populates the pane, fonts first and
                 // content last.
                 foreach (Type paneType in paneAssembly.GetTypes())
@@ -4428,7 +4430,7 @@ namespace ControlPanel
 
             // Pane DLLs come from the program's own folder, never the current directory; GetPaneName
             // and PopulatePane load the bare names passed to them from that folder too.
-            DirectoryInfo dir = new DirectoryInfo(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location));
+            DirectoryInfo dir = new DirectoryInfo(PaneFolder);
             FileInfo[] dlls = dir.GetFiles("*.dll");
 
             foreach (FileInfo file in dlls)
