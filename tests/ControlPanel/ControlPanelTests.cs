@@ -344,7 +344,7 @@ namespace Obrotro.Tests.ControlPanelPart
         {
             using (PanelSession s = new PanelSession())
             {
-                string exe = Path.Combine(PanelSession.Root, "003_ControlPanel", "bin", PanelSession.Bin.Parent.Name, "net48", "ControlPanel.exe");
+                string exe = Path.Combine(PanelSession.Root, "ControlPanel", "bin", PanelSession.Bin.Parent.Name, "net48", "ControlPanel.exe");
                 using (Process first = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\"") { UseShellExecute = false }))
                 {
                     try
