@@ -63,7 +63,7 @@ namespace Obrotro.DeliveryServices.Clients.AuthManager
 	};
 
 	/// <summary>
-	/// Handlers are raised through raise_OnStatusChanged with the Connection as the sender.
+	/// Handlers are raised through RaiseOnStatusChanged with the Connection as the sender.
 	/// </summary>
 	public delegate void UIStatusChangeDelegate(object sender, UIStatusEventArgs eventArgs);
 }

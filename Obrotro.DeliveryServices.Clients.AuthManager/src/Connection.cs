@@ -15,7 +15,7 @@ namespace Obrotro.DeliveryServices.Clients.AuthManager
 	{
 		public event UIStatusChangeDelegate OnStatusChanged;
 
-		protected void raise_OnStatusChanged(object sender, UIStatusEventArgs eventArgs)
+		protected void RaiseOnStatusChanged(object sender, UIStatusEventArgs eventArgs)
 		{
 			// The handler list is copied into a local first, so a handler removed between the null
 			// check and the call cannot cause a null invocation.
@@ -48,7 +48,7 @@ namespace Obrotro.DeliveryServices.Clients.AuthManager
 
 		void StatusChanged(uint statusChanged, int windowHandle)
 		{
-			raise_OnStatusChanged(this, new UIStatusEventArgs(WindowStatusConverter.Convert((int)statusChanged), new IntPtr(windowHandle)));
+			RaiseOnStatusChanged(this, new UIStatusEventArgs(WindowStatusConverter.Convert((int)statusChanged), new IntPtr(windowHandle)));
 		}
 
 		/// <summary>
@@ -101,7 +101,7 @@ namespace Obrotro.DeliveryServices.Clients.AuthManager
 			return convertedInfo;
 		}
 
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        protected virtual void Dispose(bool disposing)
 		{
 			if (disposing)
 			{

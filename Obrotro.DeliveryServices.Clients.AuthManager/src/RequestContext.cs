@@ -1,7 +1,6 @@
 namespace Obrotro.DeliveryServices.Clients.AuthManager
 {
     using System;
-    using System.Runtime.InteropServices;
     using ObrotroAuthManagerSDK;
 
     /// <summary>
@@ -63,7 +62,7 @@ namespace Obrotro.DeliveryServices.Clients.AuthManager
 			}
 		}
 
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		protected virtual void Dispose(bool disposing)
 		{
 			// Only an explicit Dispose does the cleanup; with disposing false nothing is released
 			// here.

@@ -1,7 +1,6 @@
 namespace Obrotro.DeliveryServices.Clients.AuthManager
 {
     using System;
-    using ObrotroAuthManagerSDK;
 
     internal class WindowStatusConverter
     {

@@ -1,6 +1,6 @@
 // STAND-IN for the native auth-manager SDK (ObrotroAuthManagerSDK), the client of the sign-in
-// service that keeps the user's saved credentials. Not the real SDK: it holds only what the 001
-// wrapper calls. Credentials are kept one per line in "credentials.txt" in the folder named by the
+// service that keeps the user's saved credentials. Not the real SDK: it holds only what the auth-manager
+// library calls. Credentials are kept one per line in "credentials.txt" in the folder named by the
 // environment variable OBROTRO_AUTHMANAGER_STORE (default: <LocalApplicationData>/ObrotroAuthManager),
 // so a person or a test can fill and inspect them. Failures are the codes of ConnectionResult.
 namespace ObrotroAuthManagerSDK
