@@ -1246,7 +1246,7 @@ namespace ControlPanel
                             // check below falls back to 0.
                             while (addresses[i] != null)
                             {
-                                if (addresses[i].ToLower() == vpnAddressStr.ToString().ToLower())
+                                if (addresses[i].ToLower() == vpnAddressStr.ToLower())
                                 {
                                     // Match found so set selection accordingly
                                     break;
@@ -1407,7 +1407,7 @@ namespace ControlPanel
                     String vpnAddressStr = GetStringValue(false, "Inventory\\VPNAddress", "");
                     if (vpnAddressStr.Length > 0)
                     {
-                        CfgSetString(false, "Inventory\\VPNAddress", vpnAddressStr.ToString());
+                        CfgSetString(false, "Inventory\\VPNAddress", vpnAddressStr);
                     }
                 }
                 else
@@ -1427,7 +1427,7 @@ namespace ControlPanel
                             String vpnAddressStr = GetStringValue(false, "Inventory\\VPNLocations\\" + sbName + "\\Address", "");
                             if (vpnAddressStr.Length > 0)
                             {
-                                CfgSetString(false, "Inventory\\VPNAddress", vpnAddressStr.ToString());
+                                CfgSetString(false, "Inventory\\VPNAddress", vpnAddressStr);
                                 break;
                             }
                         }
@@ -2191,7 +2191,7 @@ namespace ControlPanel
         {
             // The row is selected first so the highlight marks the entry the menu belongs to.
             dgList.Rows[RowIndex].Cells[0].Selected = true;
-            Control c = dgList as Control;
+            Control c = dgList;
             ControlPanel mainForm = c.Parent.Parent as ControlPanel;
             ContextMenu rcMenu = new ContextMenu();
             rcMenu.Tag = mainForm;
@@ -2296,7 +2296,7 @@ namespace ControlPanel
                 newMenuItem.Enabled = false;
                 rcMenu.MenuItems.Add(newMenuItem);
             }
-            rcMenu.Show(mainForm as Control, pos);
+            rcMenu.Show(mainForm, pos);
         }
 
 
@@ -2309,7 +2309,7 @@ namespace ControlPanel
 
                 if (e.Button == MouseButtons.Right)
                 {
-                    Control c = dgList as Control;
+                    Control c = dgList;
                     ControlPanel mainForm = c.Parent.Parent as ControlPanel;
                     // The menu is shown relative to the form, so the cursor is converted to form
                     // client coordinates.
@@ -2370,7 +2370,7 @@ namespace ControlPanel
 
                 if (dgList.CurrentRow.Index >= 0)
                 {
-                    Control c = dgList as Control;
+                    Control c = dgList;
                     ControlPanel mainForm = c.Parent.Parent as ControlPanel;
                     int currentIndex = dgList.CurrentCellAddress.Y;
                     Rectangle r = dgList.GetCellDisplayRectangle(0, currentIndex, true);
@@ -2613,7 +2613,7 @@ namespace ControlPanel
                     Rectangle       textLoc = new Rectangle(e.CellBounds.Left + 20, e.CellBounds.Y, size.Width, size.Height);
 
                     // Rows are numbered from 1, and the text is indented 20 px and word-wrapped.
-                    TextRenderer.DrawText(e.Graphics, ((e.RowIndex + 1) + ".").ToString(), c_GenericTextFont, new Point(e.CellBounds.X, e.CellBounds.Y), fontCol, Color.Transparent);
+                    TextRenderer.DrawText(e.Graphics, (e.RowIndex + 1) + ".", c_GenericTextFont, new Point(e.CellBounds.X, e.CellBounds.Y), fontCol, Color.Transparent);
                     TextRenderer.DrawText(e.Graphics, buttonText, c_GenericTextFont, textLoc, fontCol, Color.Transparent, TextFormatFlags.NoPrefix | TextFormatFlags.WordBreak);
                     e.Handled = true;
                     return;
@@ -4335,7 +4335,7 @@ namespace ControlPanel
             this.Icon = global::ControlPanel.Properties.Resources._000_Receiver_Combo_Vista;
 
             // c_Form must be set before the first AdjustForDpi call, which draws from it.
-            ControlPanel.c_Form = this as Form;
+            ControlPanel.c_Form = this;
             this.Text = global::ControlPanel.Properties.Resources.main_title;
 
             this.DoubleBuffered = true;
@@ -4712,7 +4712,7 @@ namespace ControlPanel
             {
                 if (l.Name == Name)
                 {
-                    this.SetActiveMenu(l as MenuEntry);
+                    this.SetActiveMenu(l);
                     return l;
                 }
             }
