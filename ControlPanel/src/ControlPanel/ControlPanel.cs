@@ -956,15 +956,15 @@ namespace ControlPanel
         {
             // Values are read through the cache, so unchanged settings are written back with their
             // stored or default values.
-            bool autoSecureSetting = GetBoolValue(true, "AutoSecureConnection", true);
-            CfgSetBoolean(true, "AutoSecureConnection", autoSecureSetting);
+            bool setting = GetBoolValue(true, "AutoSecureConnection", true);
+            CfgSetBoolean(true, "AutoSecureConnection", setting);
 
             if (!IsReceiverInside())
             {
-                autoSecureSetting = GetBoolValue(true, "AutoUpdatesEnabled", true);
-                CfgSetBoolean(true, "AutoUpdatesEnabled", autoSecureSetting);
-                autoSecureSetting = GetBoolValue(true, "AutoUpdate", false);
-                CfgSetBoolean(true, "AutoUpdate", autoSecureSetting);
+                setting = GetBoolValue(true, "AutoUpdatesEnabled", true);
+                CfgSetBoolean(true, "AutoUpdatesEnabled", setting);
+                setting = GetBoolValue(true, "AutoUpdate", false);
+                CfgSetBoolean(true, "AutoUpdate", setting);
             }
         }
 
@@ -2499,7 +2499,7 @@ namespace ControlPanel
         {
             // This is set once an Error element is found. Reaching the end of the log returns
             // false, which ends the caller's loop.
-            bool noMoreError = false;
+            bool errorFound = false;
             try
             {
                 // look for the next error
@@ -2507,12 +2507,12 @@ namespace ControlPanel
                 {
                     if ((Reader.NodeType == XmlNodeType.Element) && (Reader.Name == "Error"))
                     {
-                        noMoreError = true;
+                        errorFound = true;
                         break;
                     }
                 }
                 //
-                if (!noMoreError) return false;
+                if (!errorFound) return false;
                 // Read Attributes
                 while (true)
                 {
@@ -3248,10 +3248,10 @@ namespace ControlPanel
                 UInt32 cbMaxSupportSetting = 4096;
                 StringBuilder sbSupportSetting = new StringBuilder(4096);
                 CfgGetString(false, "Inventory\\SupportEmailAddr", "", sbSupportSetting, ref cbMaxSupportSetting);
-                string strSupportEmailAddr = sbSupportSetting.ToString();
-                if (strSupportEmailAddr.Length > 0)
+                string strSupportSetting = sbSupportSetting.ToString();
+                if (strSupportSetting.Length > 0)
                 {
-                    FormattedLink emailaddr = new FormattedLink("supportemaillink", strSupportEmailAddr, hyperlinkIndent + nextPos.X, supportGroupBox.Controls["supportemail"].Location.Y, new LinkLabelLinkClickedEventHandler(emailAddr_LinkClicked));
+                    FormattedLink emailaddr = new FormattedLink("supportemaillink", strSupportSetting, hyperlinkIndent + nextPos.X, supportGroupBox.Controls["supportemail"].Location.Y, new LinkLabelLinkClickedEventHandler(emailAddr_LinkClicked));
                     emailaddr.AccessibleName = global::ControlPanel.Properties.Resources.help_supportpane_email;
                     emailaddr.AccessibleDescription = "";
                     emailaddr.TabIndex = 4;
@@ -3271,10 +3271,10 @@ namespace ControlPanel
                 cbMaxSupportSetting = 4096;
                 sbSupportSetting = new StringBuilder(4096);
                 CfgGetString(false, "Inventory\\SupportWebSite", "", sbSupportSetting, ref cbMaxSupportSetting);
-                strSupportEmailAddr = sbSupportSetting.ToString();
-                if (strSupportEmailAddr.Length > 0)
+                strSupportSetting = sbSupportSetting.ToString();
+                if (strSupportSetting.Length > 0)
                 {
-                    FormattedLink wwwaddr = new FormattedLink("supportwebsitelink", strSupportEmailAddr, hyperlinkIndent + nextPos.X, supportGroupBox.Controls["supportwebsite"].Location.Y, new LinkLabelLinkClickedEventHandler(website_LinkClicked));
+                    FormattedLink wwwaddr = new FormattedLink("supportwebsitelink", strSupportSetting, hyperlinkIndent + nextPos.X, supportGroupBox.Controls["supportwebsite"].Location.Y, new LinkLabelLinkClickedEventHandler(website_LinkClicked));
                     wwwaddr.AccessibleName = global::ControlPanel.Properties.Resources.help_supportpane_web;
                     wwwaddr.TabIndex = 6;
                     supportGroupBox.Controls.Add(wwwaddr);
@@ -3291,10 +3291,10 @@ namespace ControlPanel
                 cbMaxSupportSetting = 4096;
                 sbSupportSetting = new StringBuilder(4096);
                 CfgGetString(false, "Inventory\\SupportPhoneNumber", "", sbSupportSetting, ref cbMaxSupportSetting);
-                strSupportEmailAddr = sbSupportSetting.ToString();
-                if (strSupportEmailAddr.Length > 0)
+                strSupportSetting = sbSupportSetting.ToString();
+                if (strSupportSetting.Length > 0)
                 {
-                    FormattedLabelAssist phoneNumber = new FormattedLabelAssist("supportphonenumber", strSupportEmailAddr, hyperlinkIndent + nextPos.X + 3, supportGroupBox.Controls["supportphone"].Location.Y);
+                    FormattedLabelAssist phoneNumber = new FormattedLabelAssist("supportphonenumber", strSupportSetting, hyperlinkIndent + nextPos.X + 3, supportGroupBox.Controls["supportphone"].Location.Y);
                     phoneNumber.AccessibleName = global::ControlPanel.Properties.Resources.help_supportpane_phone;
                     phoneNumber.TabIndex = 8;
                     supportGroupBox.Controls.Add(phoneNumber);
@@ -3311,10 +3311,10 @@ namespace ControlPanel
                 cbMaxSupportSetting = 4096;
                 sbSupportSetting = new StringBuilder(4096);
                 CfgGetString(false, "Inventory\\SupportGTAAddr", "", sbSupportSetting, ref cbMaxSupportSetting);
-                strSupportEmailAddr = sbSupportSetting.ToString();
-                if (strSupportEmailAddr.Length > 0)
+                strSupportSetting = sbSupportSetting.ToString();
+                if (strSupportSetting.Length > 0)
                 {
-                    FormattedLink gtaaddr = new FormattedLink("supportgtaaddr", strSupportEmailAddr, hyperlinkIndent + nextPos.X, supportGroupBox.Controls["supportgta"].Location.Y, new LinkLabelLinkClickedEventHandler(gta_LinkClicked));
+                    FormattedLink gtaaddr = new FormattedLink("supportgtaaddr", strSupportSetting, hyperlinkIndent + nextPos.X, supportGroupBox.Controls["supportgta"].Location.Y, new LinkLabelLinkClickedEventHandler(gta_LinkClicked));
                     gtaaddr.AccessibleName = global::ControlPanel.Properties.Resources.help_supportpane_gta;
                     gtaaddr.TabIndex = 10;
                     supportGroupBox.Controls.Add(gtaaddr);
@@ -3642,8 +3642,8 @@ namespace ControlPanel
 
             int x = mainPane.Controls["receiver"].Location.X + 1;
 
-            String versionNumber = Process.GetCurrentProcess().MainModule.FileName;
-            FileVersionInfo version = FileVersionInfo.GetVersionInfo(versionNumber);
+            String exeFile = Process.GetCurrentProcess().MainModule.FileName;
+            FileVersionInfo version = FileVersionInfo.GetVersionInfo(exeFile);
             string versionStr = "";
             if (version != null) versionStr = version.FileMajorPart.ToString() + "." + version.FileMinorPart.ToString() + "." + version.FileBuildPart.ToString() + "." + version.FilePrivatePart.ToString();
             string showVersion = (IsReceiverInside() ? global::ControlPanel.Properties.Resources.help_aboutpane_version : global::ControlPanel.Properties.Resources.help_aboutpane_updaterversion);
