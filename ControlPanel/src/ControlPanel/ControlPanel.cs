@@ -726,11 +726,11 @@ namespace ControlPanel
             // To protect against loss of user configuration data
             // For cases where the save button isn't part of the pane
             // Save whatever values the controls are currently presenting if the network config is changing (ie: also save the UI values)
-            Control temp = sender as Control;
+            Control c = sender as Control;
             // This runs at the start of every pane switch, before CreateMainPane clears the
             // controls, so the proxy text boxes can still be read. sender is a MenuEntry whose
             // Parent is the form.
-            ControlPanel mainForm = temp.Parent as ControlPanel;
+            ControlPanel mainForm = c.Parent as ControlPanel;
             // It acts only when the network pane built its proxy controls. The flag is cleared on
             // every exit, including after an exception.
             if (mainForm != null && c_NetworkTabData)
@@ -1154,8 +1154,8 @@ namespace ControlPanel
         {
             // Mnemonic markers are stripped: a "(&X)" group or any bare '&'. Example: "&Network"
             // gives "Network", and "Settings(&N)" gives "Settings".
-            var x = new Regex(@"\(&[A-Z]\)|&", RegexOptions.IgnoreCase);
-            return x.Replace(s, "");
+            var mnemonicMarkers = new Regex(@"\(&[A-Z]\)|&", RegexOptions.IgnoreCase);
+            return mnemonicMarkers.Replace(s, "");
         }
 
         static private void NetworkSettingsClick(object sender, MouseEventArgs e)
@@ -1750,24 +1750,24 @@ namespace ControlPanel
                 nextPos = new Point(0, iNextY);
                 mainPane.Controls.Add(new FormattedTitle("passwords", global::ControlPanel.Properties.Resources.passwords_title, nextPos.X, iNextY));
 
-                Panel clip = new Panel();
-                clip.Name = "clearSavedPasswordsGroupBox";
-                clip.AccessibleRole = AccessibleRole.Pane;
-                clip.AccessibleName = global::ControlPanel.Properties.Resources.passwords_title;
-                clip.Location = new Point(nextPos.X, mainPane.Controls["passwords"].Location.Y + mainPane.Controls["passwords"].Height + 10);
-                clip.TabStop = false;
+                Panel clearSavedPasswordsGroupBox = new Panel();
+                clearSavedPasswordsGroupBox.Name = "clearSavedPasswordsGroupBox";
+                clearSavedPasswordsGroupBox.AccessibleRole = AccessibleRole.Pane;
+                clearSavedPasswordsGroupBox.AccessibleName = global::ControlPanel.Properties.Resources.passwords_title;
+                clearSavedPasswordsGroupBox.Location = new Point(nextPos.X, mainPane.Controls["passwords"].Location.Y + mainPane.Controls["passwords"].Height + 10);
+                clearSavedPasswordsGroupBox.TabStop = false;
 
-                clip.Controls.Add(new FormattedLabelAssist("password_text", global::ControlPanel.Properties.Resources.passwords_text, 0, 0, mainPane.Width - 30, mainPane.Height));
-                Point formattedPoint = clip.Controls["password_text"].Location;
-                iNextY = formattedPoint.Y + clip.Controls["password_text"].Height + 10;
+                clearSavedPasswordsGroupBox.Controls.Add(new FormattedLabelAssist("password_text", global::ControlPanel.Properties.Resources.passwords_text, 0, 0, mainPane.Width - 30, mainPane.Height));
+                Point formattedPoint = clearSavedPasswordsGroupBox.Controls["password_text"].Location;
+                iNextY = formattedPoint.Y + clearSavedPasswordsGroupBox.Controls["password_text"].Height + 10;
 
                 // Availability is probed every time the pane is built.
-                clip.Controls.Add(new FormattedButton("clearpasswords", global::ControlPanel.Properties.Resources.passwords_clear, nextPos.X, iNextY, PasswordsAvailable(), new EventHandler(Personalize_clearPasswords_Click)));
+                clearSavedPasswordsGroupBox.Controls.Add(new FormattedButton("clearpasswords", global::ControlPanel.Properties.Resources.passwords_clear, nextPos.X, iNextY, PasswordsAvailable(), new EventHandler(Personalize_clearPasswords_Click)));
 
-                clip.Size = new Size(mainPane.Width, clip.Controls["clearpasswords"].Location.Y + clip.Controls["clearpasswords"].Height);
-                mainPane.Controls.Add(clip);
+                clearSavedPasswordsGroupBox.Size = new Size(mainPane.Width, clearSavedPasswordsGroupBox.Controls["clearpasswords"].Location.Y + clearSavedPasswordsGroupBox.Controls["clearpasswords"].Height);
+                mainPane.Controls.Add(clearSavedPasswordsGroupBox);
 
-                iNextY = HorizontalDivider(mainPane, nextPos.X, clip);
+                iNextY = HorizontalDivider(mainPane, nextPos.X, clearSavedPasswordsGroupBox);
 
                 // Restored before FormatSettingsPane reads it for the Apply button.
                 c_TabChanged = entryTabChanged;
@@ -2199,15 +2199,15 @@ namespace ControlPanel
             string pluginStoreKey = (string)dgList.Rows[RowIndex].Cells[0].Tag;
             string guid = "";
             // The GUID is taken only when the braces span exactly 38 characters, the length of the
-            // braced pattern in wszDummy. Without braces both indexes are -1, the span is 1, and
+            // braced pattern in sampleGuid. Without braces both indexes are -1, the span is 1, and
             // guid stays "".
             int iBracket = pluginStoreKey.IndexOf('{');
             int iCloseBracket = pluginStoreKey.IndexOf('}');
-            string wszDummy = "{11111111-1111-1111-1111-111111111111}";
+            string sampleGuid = "{11111111-1111-1111-1111-111111111111}";
 
-            if (iCloseBracket - iBracket + 1 == wszDummy.Length)
+            if (iCloseBracket - iBracket + 1 == sampleGuid.Length)
             {
-                guid = pluginStoreKey.Substring(iBracket, wszDummy.Length);
+                guid = pluginStoreKey.Substring(iBracket, sampleGuid.Length);
             }
 
             UInt32 plugStatus = 36;
@@ -2838,18 +2838,18 @@ namespace ControlPanel
                         y = loc.Y + lastUpdateCheckPane.Controls["errorTitle"].Height + 10;
                     }
                     
-                    Panel pluginErrorBaton = new Panel();
-                    pluginErrorBaton.AutoScroll = true;
-                    pluginErrorBaton.Location = new Point(0, y);
-                    pluginErrorBaton.Size = new Size(lastUpdateCheckPane.Width, lastUpdateCheckPane.Height - y);
-                    pluginErrorBaton.Controls.Add(new FormattedLabelAssist("lastUpdateCheck", lastError.TimeStamp, 0, 0));
-                    FormattedLabelAssist lastErrorMessage = new FormattedLabelAssist("lastError", lastError.Text, 0, pluginErrorBaton.Controls["lastUpdateCheck"].Location.Y + pluginErrorBaton.Controls["lastUpdateCheck"].Height);
+                    Panel lastErrorPane = new Panel();
+                    lastErrorPane.AutoScroll = true;
+                    lastErrorPane.Location = new Point(0, y);
+                    lastErrorPane.Size = new Size(lastUpdateCheckPane.Width, lastUpdateCheckPane.Height - y);
+                    lastErrorPane.Controls.Add(new FormattedLabelAssist("lastUpdateCheck", lastError.TimeStamp, 0, 0));
+                    FormattedLabelAssist lastErrorMessage = new FormattedLabelAssist("lastError", lastError.Text, 0, lastErrorPane.Controls["lastUpdateCheck"].Location.Y + lastErrorPane.Controls["lastUpdateCheck"].Height);
                     lastErrorMessage.AutoSize = true;
-                    pluginErrorBaton.Controls.Add(lastErrorMessage);
-                    FormattedLabelAssist lastErrorDetails = new FormattedLabelAssist("lastErrorDetails", lastError.Message, 0, pluginErrorBaton.Controls["lastError"].Location.Y + pluginErrorBaton.Controls["lastError"].Height + 10);
-                    pluginErrorBaton.Controls.Add(lastErrorDetails);
+                    lastErrorPane.Controls.Add(lastErrorMessage);
+                    FormattedLabelAssist lastErrorDetails = new FormattedLabelAssist("lastErrorDetails", lastError.Message, 0, lastErrorPane.Controls["lastError"].Location.Y + lastErrorPane.Controls["lastError"].Height + 10);
+                    lastErrorPane.Controls.Add(lastErrorDetails);
 
-                    lastUpdateCheckPane.Controls.Add(pluginErrorBaton);
+                    lastUpdateCheckPane.Controls.Add(lastErrorPane);
                 }
                 else if (lastSuccessfulUpdateCheck != null)
                 {
@@ -3690,9 +3690,9 @@ namespace ControlPanel
                     {
                         try
                         {
-                            StreamReader sr2 = new StreamReader(fileToProcess);
-                            pipeLoc = sr2.ReadLine();
-                            sr2.Close();
+                            StreamReader reader = new StreamReader(fileToProcess);
+                            pipeLoc = reader.ReadLine();
+                            reader.Close();
                         }
                         catch { }
 
