@@ -18,6 +18,7 @@ using System.Xml;
 
 using Obrotro.DeliveryServices.Clients.AuthManager;
 using Obrotro.WinFormsControls;
+using nsControlPanel;
 
 namespace ControlPanel
 {
@@ -2210,11 +2211,11 @@ namespace ControlPanel
                 guid = pluginStoreKey.Substring(iBracket, sampleGuid.Length);
             }
 
-            UInt32 plugStatus = 36;
-            // 36 doubles as the default when StatusCode is absent. Any other status takes the
-            // plug-in menu path.
-            CfgGetUInt(true, pluginStoreKey + "StatusCode", 36, ref plugStatus);
-            if (plugStatus != 36)
+            UInt32 plugStatus = Status_const.AR_STATUS_PLUGIN_STATUS_NOT_AVAILABLE;
+            // Status not available doubles as the default when StatusCode is absent. Any other
+            // status takes the plug-in menu path.
+            CfgGetUInt(true, pluginStoreKey + "StatusCode", Status_const.AR_STATUS_PLUGIN_STATUS_NOT_AVAILABLE, ref plugStatus);
+            if (plugStatus != Status_const.AR_STATUS_PLUGIN_STATUS_NOT_AVAILABLE)
             {
                 // The menu is requested first and then read back from the Menu value as
                 // newline-separated commands for RecurseMenu.
@@ -3157,7 +3158,7 @@ namespace ControlPanel
                     {
                         DataGridViewTextBoxCell statusCell = gridRow.Cells[1] as DataGridViewTextBoxCell;
                         string pluginStoreKey = statusCell.Tag as string;
-                        UInt32 statusCode = 36;
+                        UInt32 statusCode = Status_const.AR_STATUS_PLUGIN_STATUS_NOT_AVAILABLE;
                         UInt32 statusSubCode = 36;
                         // CfgGetUInt's return decides the source. If the local StatusCode read
                         // succeeds, the sub-code is read locally too; otherwise both come from the
