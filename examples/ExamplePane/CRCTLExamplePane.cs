@@ -4,7 +4,7 @@ using System.Windows.Forms;
 namespace ExamplePane
 {
     /// <summary>
-    /// An example of an extra control panel pane. The control panel looks in its current folder
+    /// An example of an extra control panel pane. The control panel looks in its own folder
     /// for DLLs with a class whose name starts with "CRCTL": GetName gives the sidebar entry, and
     /// when the entry is chosen the panel hands over its fonts and then the pane to fill.
     /// </summary>
@@ -45,7 +45,7 @@ namespace ExamplePane
             text.AutoSize = true;
             text.Font = textFont;
             text.ForeColor = textCol;
-            text.Text = "This pane comes from ExamplePane.dll in the control panel's current folder.";
+            text.Text = "This pane comes from ExamplePane.dll in the control panel's own folder.";
             text.Location = new Point(0, title.Bottom + 10);
             pane.Controls.Add(text);
         }
