@@ -18,6 +18,7 @@ using System.Xml;
 
 using Obrotro.DeliveryServices.Clients.AuthManager;
 using Obrotro.WinFormsControls;
+using nsControlPanel;
 
 namespace ControlPanel
 {
@@ -726,11 +727,11 @@ namespace ControlPanel
             // To protect against loss of user configuration data
             // For cases where the save button isn't part of the pane
             // Save whatever values the controls are currently presenting if the network config is changing (ie: also save the UI values)
-            Control temp = sender as Control;
+            Control c = sender as Control;
             // This runs at the start of every pane switch, before CreateMainPane clears the
             // controls, so the proxy text boxes can still be read. sender is a MenuEntry whose
             // Parent is the form.
-            ControlPanel mainForm = temp.Parent as ControlPanel;
+            ControlPanel mainForm = c.Parent as ControlPanel;
             // It acts only when the network pane built its proxy controls. The flag is cleared on
             // every exit, including after an exception.
             if (mainForm != null && c_NetworkTabData)
@@ -956,15 +957,15 @@ namespace ControlPanel
         {
             // Values are read through the cache, so unchanged settings are written back with their
             // stored or default values.
-            bool autoSecureSetting = GetBoolValue(true, "AutoSecureConnection", true);
-            CfgSetBoolean(true, "AutoSecureConnection", autoSecureSetting);
+            bool setting = GetBoolValue(true, "AutoSecureConnection", true);
+            CfgSetBoolean(true, "AutoSecureConnection", setting);
 
             if (!IsReceiverInside())
             {
-                autoSecureSetting = GetBoolValue(true, "AutoUpdatesEnabled", true);
-                CfgSetBoolean(true, "AutoUpdatesEnabled", autoSecureSetting);
-                autoSecureSetting = GetBoolValue(true, "AutoUpdate", false);
-                CfgSetBoolean(true, "AutoUpdate", autoSecureSetting);
+                setting = GetBoolValue(true, "AutoUpdatesEnabled", true);
+                CfgSetBoolean(true, "AutoUpdatesEnabled", setting);
+                setting = GetBoolValue(true, "AutoUpdate", false);
+                CfgSetBoolean(true, "AutoUpdate", setting);
             }
         }
 
@@ -1154,8 +1155,8 @@ namespace ControlPanel
         {
             // Mnemonic markers are stripped: a "(&X)" group or any bare '&'. Example: "&Network"
             // gives "Network", and "Settings(&N)" gives "Settings".
-            var x = new Regex(@"\(&[A-Z]\)|&", RegexOptions.IgnoreCase);
-            return x.Replace(s, "");
+            var mnemonicMarkers = new Regex(@"\(&[A-Z]\)|&", RegexOptions.IgnoreCase);
+            return mnemonicMarkers.Replace(s, "");
         }
 
         static private void NetworkSettingsClick(object sender, MouseEventArgs e)
@@ -1246,7 +1247,7 @@ namespace ControlPanel
                             // check below falls back to 0.
                             while (addresses[i] != null)
                             {
-                                if (addresses[i].ToLower() == vpnAddressStr.ToString().ToLower())
+                                if (addresses[i].ToLower() == vpnAddressStr.ToLower())
                                 {
                                     // Match found so set selection accordingly
                                     break;
@@ -1407,7 +1408,7 @@ namespace ControlPanel
                     String vpnAddressStr = GetStringValue(false, "Inventory\\VPNAddress", "");
                     if (vpnAddressStr.Length > 0)
                     {
-                        CfgSetString(false, "Inventory\\VPNAddress", vpnAddressStr.ToString());
+                        CfgSetString(false, "Inventory\\VPNAddress", vpnAddressStr);
                     }
                 }
                 else
@@ -1427,7 +1428,7 @@ namespace ControlPanel
                             String vpnAddressStr = GetStringValue(false, "Inventory\\VPNLocations\\" + sbName + "\\Address", "");
                             if (vpnAddressStr.Length > 0)
                             {
-                                CfgSetString(false, "Inventory\\VPNAddress", vpnAddressStr.ToString());
+                                CfgSetString(false, "Inventory\\VPNAddress", vpnAddressStr);
                                 break;
                             }
                         }
@@ -1750,24 +1751,24 @@ namespace ControlPanel
                 nextPos = new Point(0, iNextY);
                 mainPane.Controls.Add(new FormattedTitle("passwords", global::ControlPanel.Properties.Resources.passwords_title, nextPos.X, iNextY));
 
-                Panel clip = new Panel();
-                clip.Name = "clearSavedPasswordsGroupBox";
-                clip.AccessibleRole = AccessibleRole.Pane;
-                clip.AccessibleName = global::ControlPanel.Properties.Resources.passwords_title;
-                clip.Location = new Point(nextPos.X, mainPane.Controls["passwords"].Location.Y + mainPane.Controls["passwords"].Height + 10);
-                clip.TabStop = false;
+                Panel clearSavedPasswordsGroupBox = new Panel();
+                clearSavedPasswordsGroupBox.Name = "clearSavedPasswordsGroupBox";
+                clearSavedPasswordsGroupBox.AccessibleRole = AccessibleRole.Pane;
+                clearSavedPasswordsGroupBox.AccessibleName = global::ControlPanel.Properties.Resources.passwords_title;
+                clearSavedPasswordsGroupBox.Location = new Point(nextPos.X, mainPane.Controls["passwords"].Location.Y + mainPane.Controls["passwords"].Height + 10);
+                clearSavedPasswordsGroupBox.TabStop = false;
 
-                clip.Controls.Add(new FormattedLabelAssist("password_text", global::ControlPanel.Properties.Resources.passwords_text, 0, 0, mainPane.Width - 30, mainPane.Height));
-                Point formattedPoint = clip.Controls["password_text"].Location;
-                iNextY = formattedPoint.Y + clip.Controls["password_text"].Height + 10;
+                clearSavedPasswordsGroupBox.Controls.Add(new FormattedLabelAssist("password_text", global::ControlPanel.Properties.Resources.passwords_text, 0, 0, mainPane.Width - 30, mainPane.Height));
+                Point formattedPoint = clearSavedPasswordsGroupBox.Controls["password_text"].Location;
+                iNextY = formattedPoint.Y + clearSavedPasswordsGroupBox.Controls["password_text"].Height + 10;
 
                 // Availability is probed every time the pane is built.
-                clip.Controls.Add(new FormattedButton("clearpasswords", global::ControlPanel.Properties.Resources.passwords_clear, nextPos.X, iNextY, PasswordsAvailable(), new EventHandler(Personalize_clearPasswords_Click)));
+                clearSavedPasswordsGroupBox.Controls.Add(new FormattedButton("clearpasswords", global::ControlPanel.Properties.Resources.passwords_clear, nextPos.X, iNextY, PasswordsAvailable(), new EventHandler(Personalize_clearPasswords_Click)));
 
-                clip.Size = new Size(mainPane.Width, clip.Controls["clearpasswords"].Location.Y + clip.Controls["clearpasswords"].Height);
-                mainPane.Controls.Add(clip);
+                clearSavedPasswordsGroupBox.Size = new Size(mainPane.Width, clearSavedPasswordsGroupBox.Controls["clearpasswords"].Location.Y + clearSavedPasswordsGroupBox.Controls["clearpasswords"].Height);
+                mainPane.Controls.Add(clearSavedPasswordsGroupBox);
 
-                iNextY = HorizontalDivider(mainPane, nextPos.X, clip);
+                iNextY = HorizontalDivider(mainPane, nextPos.X, clearSavedPasswordsGroupBox);
 
                 // Restored before FormatSettingsPane reads it for the Apply button.
                 c_TabChanged = entryTabChanged;
@@ -2191,7 +2192,7 @@ namespace ControlPanel
         {
             // The row is selected first so the highlight marks the entry the menu belongs to.
             dgList.Rows[RowIndex].Cells[0].Selected = true;
-            Control c = dgList as Control;
+            Control c = dgList;
             ControlPanel mainForm = c.Parent.Parent as ControlPanel;
             ContextMenu rcMenu = new ContextMenu();
             rcMenu.Tag = mainForm;
@@ -2199,22 +2200,22 @@ namespace ControlPanel
             string pluginStoreKey = (string)dgList.Rows[RowIndex].Cells[0].Tag;
             string guid = "";
             // The GUID is taken only when the braces span exactly 38 characters, the length of the
-            // braced pattern in wszDummy. Without braces both indexes are -1, the span is 1, and
+            // braced pattern in sampleGuid. Without braces both indexes are -1, the span is 1, and
             // guid stays "".
             int iBracket = pluginStoreKey.IndexOf('{');
             int iCloseBracket = pluginStoreKey.IndexOf('}');
-            string wszDummy = "{11111111-1111-1111-1111-111111111111}";
+            string sampleGuid = "{11111111-1111-1111-1111-111111111111}";
 
-            if (iCloseBracket - iBracket + 1 == wszDummy.Length)
+            if (iCloseBracket - iBracket + 1 == sampleGuid.Length)
             {
-                guid = pluginStoreKey.Substring(iBracket, wszDummy.Length);
+                guid = pluginStoreKey.Substring(iBracket, sampleGuid.Length);
             }
 
-            UInt32 plugStatus = 36;
-            // 36 doubles as the default when StatusCode is absent. Any other status takes the
-            // plug-in menu path.
-            CfgGetUInt(true, pluginStoreKey + "StatusCode", 36, ref plugStatus);
-            if (plugStatus != 36)
+            UInt32 plugStatus = Status_const.AR_STATUS_PLUGIN_STATUS_NOT_AVAILABLE;
+            // Status not available doubles as the default when StatusCode is absent. Any other
+            // status takes the plug-in menu path.
+            CfgGetUInt(true, pluginStoreKey + "StatusCode", Status_const.AR_STATUS_PLUGIN_STATUS_NOT_AVAILABLE, ref plugStatus);
+            if (plugStatus != Status_const.AR_STATUS_PLUGIN_STATUS_NOT_AVAILABLE)
             {
                 // The menu is requested first and then read back from the Menu value as
                 // newline-separated commands for RecurseMenu.
@@ -2296,7 +2297,7 @@ namespace ControlPanel
                 newMenuItem.Enabled = false;
                 rcMenu.MenuItems.Add(newMenuItem);
             }
-            rcMenu.Show(mainForm as Control, pos);
+            rcMenu.Show(mainForm, pos);
         }
 
 
@@ -2309,7 +2310,7 @@ namespace ControlPanel
 
                 if (e.Button == MouseButtons.Right)
                 {
-                    Control c = dgList as Control;
+                    Control c = dgList;
                     ControlPanel mainForm = c.Parent.Parent as ControlPanel;
                     // The menu is shown relative to the form, so the cursor is converted to form
                     // client coordinates.
@@ -2370,7 +2371,7 @@ namespace ControlPanel
 
                 if (dgList.CurrentRow.Index >= 0)
                 {
-                    Control c = dgList as Control;
+                    Control c = dgList;
                     ControlPanel mainForm = c.Parent.Parent as ControlPanel;
                     int currentIndex = dgList.CurrentCellAddress.Y;
                     Rectangle r = dgList.GetCellDisplayRectangle(0, currentIndex, true);
@@ -2499,7 +2500,7 @@ namespace ControlPanel
         {
             // This is set once an Error element is found. Reaching the end of the log returns
             // false, which ends the caller's loop.
-            bool noMoreError = false;
+            bool errorFound = false;
             try
             {
                 // look for the next error
@@ -2507,12 +2508,12 @@ namespace ControlPanel
                 {
                     if ((Reader.NodeType == XmlNodeType.Element) && (Reader.Name == "Error"))
                     {
-                        noMoreError = true;
+                        errorFound = true;
                         break;
                     }
                 }
                 //
-                if (!noMoreError) return false;
+                if (!errorFound) return false;
                 // Read Attributes
                 while (true)
                 {
@@ -2613,7 +2614,7 @@ namespace ControlPanel
                     Rectangle       textLoc = new Rectangle(e.CellBounds.Left + 20, e.CellBounds.Y, size.Width, size.Height);
 
                     // Rows are numbered from 1, and the text is indented 20 px and word-wrapped.
-                    TextRenderer.DrawText(e.Graphics, ((e.RowIndex + 1) + ".").ToString(), c_GenericTextFont, new Point(e.CellBounds.X, e.CellBounds.Y), fontCol, Color.Transparent);
+                    TextRenderer.DrawText(e.Graphics, (e.RowIndex + 1) + ".", c_GenericTextFont, new Point(e.CellBounds.X, e.CellBounds.Y), fontCol, Color.Transparent);
                     TextRenderer.DrawText(e.Graphics, buttonText, c_GenericTextFont, textLoc, fontCol, Color.Transparent, TextFormatFlags.NoPrefix | TextFormatFlags.WordBreak);
                     e.Handled = true;
                     return;
@@ -2838,18 +2839,18 @@ namespace ControlPanel
                         y = loc.Y + lastUpdateCheckPane.Controls["errorTitle"].Height + 10;
                     }
                     
-                    Panel pluginErrorBaton = new Panel();
-                    pluginErrorBaton.AutoScroll = true;
-                    pluginErrorBaton.Location = new Point(0, y);
-                    pluginErrorBaton.Size = new Size(lastUpdateCheckPane.Width, lastUpdateCheckPane.Height - y);
-                    pluginErrorBaton.Controls.Add(new FormattedLabelAssist("lastUpdateCheck", lastError.TimeStamp, 0, 0));
-                    FormattedLabelAssist lastErrorMessage = new FormattedLabelAssist("lastError", lastError.Text, 0, pluginErrorBaton.Controls["lastUpdateCheck"].Location.Y + pluginErrorBaton.Controls["lastUpdateCheck"].Height);
+                    Panel lastErrorPane = new Panel();
+                    lastErrorPane.AutoScroll = true;
+                    lastErrorPane.Location = new Point(0, y);
+                    lastErrorPane.Size = new Size(lastUpdateCheckPane.Width, lastUpdateCheckPane.Height - y);
+                    lastErrorPane.Controls.Add(new FormattedLabelAssist("lastUpdateCheck", lastError.TimeStamp, 0, 0));
+                    FormattedLabelAssist lastErrorMessage = new FormattedLabelAssist("lastError", lastError.Text, 0, lastErrorPane.Controls["lastUpdateCheck"].Location.Y + lastErrorPane.Controls["lastUpdateCheck"].Height);
                     lastErrorMessage.AutoSize = true;
-                    pluginErrorBaton.Controls.Add(lastErrorMessage);
-                    FormattedLabelAssist lastErrorDetails = new FormattedLabelAssist("lastErrorDetails", lastError.Message, 0, pluginErrorBaton.Controls["lastError"].Location.Y + pluginErrorBaton.Controls["lastError"].Height + 10);
-                    pluginErrorBaton.Controls.Add(lastErrorDetails);
+                    lastErrorPane.Controls.Add(lastErrorMessage);
+                    FormattedLabelAssist lastErrorDetails = new FormattedLabelAssist("lastErrorDetails", lastError.Message, 0, lastErrorPane.Controls["lastError"].Location.Y + lastErrorPane.Controls["lastError"].Height + 10);
+                    lastErrorPane.Controls.Add(lastErrorDetails);
 
-                    lastUpdateCheckPane.Controls.Add(pluginErrorBaton);
+                    lastUpdateCheckPane.Controls.Add(lastErrorPane);
                 }
                 else if (lastSuccessfulUpdateCheck != null)
                 {
@@ -3157,7 +3158,7 @@ namespace ControlPanel
                     {
                         DataGridViewTextBoxCell statusCell = gridRow.Cells[1] as DataGridViewTextBoxCell;
                         string pluginStoreKey = statusCell.Tag as string;
-                        UInt32 statusCode = 36;
+                        UInt32 statusCode = Status_const.AR_STATUS_PLUGIN_STATUS_NOT_AVAILABLE;
                         UInt32 statusSubCode = 36;
                         // CfgGetUInt's return decides the source. If the local StatusCode read
                         // succeeds, the sub-code is read locally too; otherwise both come from the
@@ -3248,10 +3249,10 @@ namespace ControlPanel
                 UInt32 cbMaxSupportSetting = 4096;
                 StringBuilder sbSupportSetting = new StringBuilder(4096);
                 CfgGetString(false, "Inventory\\SupportEmailAddr", "", sbSupportSetting, ref cbMaxSupportSetting);
-                string strSupportEmailAddr = sbSupportSetting.ToString();
-                if (strSupportEmailAddr.Length > 0)
+                string strSupportSetting = sbSupportSetting.ToString();
+                if (strSupportSetting.Length > 0)
                 {
-                    FormattedLink emailaddr = new FormattedLink("supportemaillink", strSupportEmailAddr, hyperlinkIndent + nextPos.X, supportGroupBox.Controls["supportemail"].Location.Y, new LinkLabelLinkClickedEventHandler(emailAddr_LinkClicked));
+                    FormattedLink emailaddr = new FormattedLink("supportemaillink", strSupportSetting, hyperlinkIndent + nextPos.X, supportGroupBox.Controls["supportemail"].Location.Y, new LinkLabelLinkClickedEventHandler(emailAddr_LinkClicked));
                     emailaddr.AccessibleName = global::ControlPanel.Properties.Resources.help_supportpane_email;
                     emailaddr.AccessibleDescription = "";
                     emailaddr.TabIndex = 4;
@@ -3271,10 +3272,10 @@ namespace ControlPanel
                 cbMaxSupportSetting = 4096;
                 sbSupportSetting = new StringBuilder(4096);
                 CfgGetString(false, "Inventory\\SupportWebSite", "", sbSupportSetting, ref cbMaxSupportSetting);
-                strSupportEmailAddr = sbSupportSetting.ToString();
-                if (strSupportEmailAddr.Length > 0)
+                strSupportSetting = sbSupportSetting.ToString();
+                if (strSupportSetting.Length > 0)
                 {
-                    FormattedLink wwwaddr = new FormattedLink("supportwebsitelink", strSupportEmailAddr, hyperlinkIndent + nextPos.X, supportGroupBox.Controls["supportwebsite"].Location.Y, new LinkLabelLinkClickedEventHandler(website_LinkClicked));
+                    FormattedLink wwwaddr = new FormattedLink("supportwebsitelink", strSupportSetting, hyperlinkIndent + nextPos.X, supportGroupBox.Controls["supportwebsite"].Location.Y, new LinkLabelLinkClickedEventHandler(website_LinkClicked));
                     wwwaddr.AccessibleName = global::ControlPanel.Properties.Resources.help_supportpane_web;
                     wwwaddr.TabIndex = 6;
                     supportGroupBox.Controls.Add(wwwaddr);
@@ -3291,10 +3292,10 @@ namespace ControlPanel
                 cbMaxSupportSetting = 4096;
                 sbSupportSetting = new StringBuilder(4096);
                 CfgGetString(false, "Inventory\\SupportPhoneNumber", "", sbSupportSetting, ref cbMaxSupportSetting);
-                strSupportEmailAddr = sbSupportSetting.ToString();
-                if (strSupportEmailAddr.Length > 0)
+                strSupportSetting = sbSupportSetting.ToString();
+                if (strSupportSetting.Length > 0)
                 {
-                    FormattedLabelAssist phoneNumber = new FormattedLabelAssist("supportphonenumber", strSupportEmailAddr, hyperlinkIndent + nextPos.X + 3, supportGroupBox.Controls["supportphone"].Location.Y);
+                    FormattedLabelAssist phoneNumber = new FormattedLabelAssist("supportphonenumber", strSupportSetting, hyperlinkIndent + nextPos.X + 3, supportGroupBox.Controls["supportphone"].Location.Y);
                     phoneNumber.AccessibleName = global::ControlPanel.Properties.Resources.help_supportpane_phone;
                     phoneNumber.TabIndex = 8;
                     supportGroupBox.Controls.Add(phoneNumber);
@@ -3311,10 +3312,10 @@ namespace ControlPanel
                 cbMaxSupportSetting = 4096;
                 sbSupportSetting = new StringBuilder(4096);
                 CfgGetString(false, "Inventory\\SupportGTAAddr", "", sbSupportSetting, ref cbMaxSupportSetting);
-                strSupportEmailAddr = sbSupportSetting.ToString();
-                if (strSupportEmailAddr.Length > 0)
+                strSupportSetting = sbSupportSetting.ToString();
+                if (strSupportSetting.Length > 0)
                 {
-                    FormattedLink gtaaddr = new FormattedLink("supportgtaaddr", strSupportEmailAddr, hyperlinkIndent + nextPos.X, supportGroupBox.Controls["supportgta"].Location.Y, new LinkLabelLinkClickedEventHandler(gta_LinkClicked));
+                    FormattedLink gtaaddr = new FormattedLink("supportgtaaddr", strSupportSetting, hyperlinkIndent + nextPos.X, supportGroupBox.Controls["supportgta"].Location.Y, new LinkLabelLinkClickedEventHandler(gta_LinkClicked));
                     gtaaddr.AccessibleName = global::ControlPanel.Properties.Resources.help_supportpane_gta;
                     gtaaddr.TabIndex = 10;
                     supportGroupBox.Controls.Add(gtaaddr);
@@ -3642,8 +3643,8 @@ namespace ControlPanel
 
             int x = mainPane.Controls["receiver"].Location.X + 1;
 
-            String versionNumber = Process.GetCurrentProcess().MainModule.FileName;
-            FileVersionInfo version = FileVersionInfo.GetVersionInfo(versionNumber);
+            String exeFile = Process.GetCurrentProcess().MainModule.FileName;
+            FileVersionInfo version = FileVersionInfo.GetVersionInfo(exeFile);
             string versionStr = "";
             if (version != null) versionStr = version.FileMajorPart.ToString() + "." + version.FileMinorPart.ToString() + "." + version.FileBuildPart.ToString() + "." + version.FilePrivatePart.ToString();
             string showVersion = (IsReceiverInside() ? global::ControlPanel.Properties.Resources.help_aboutpane_version : global::ControlPanel.Properties.Resources.help_aboutpane_updaterversion);
@@ -3690,9 +3691,9 @@ namespace ControlPanel
                     {
                         try
                         {
-                            StreamReader sr2 = new StreamReader(fileToProcess);
-                            pipeLoc = sr2.ReadLine();
-                            sr2.Close();
+                            StreamReader reader = new StreamReader(fileToProcess);
+                            pipeLoc = reader.ReadLine();
+                            reader.Close();
                         }
                         catch { }
 
@@ -4335,7 +4336,7 @@ namespace ControlPanel
             this.Icon = global::ControlPanel.Properties.Resources._000_Receiver_Combo_Vista;
 
             // c_Form must be set before the first AdjustForDpi call, which draws from it.
-            ControlPanel.c_Form = this as Form;
+            ControlPanel.c_Form = this;
             this.Text = global::ControlPanel.Properties.Resources.main_title;
 
             this.DoubleBuffered = true;
@@ -4712,7 +4713,7 @@ namespace ControlPanel
             {
                 if (l.Name == Name)
                 {
-                    this.SetActiveMenu(l as MenuEntry);
+                    this.SetActiveMenu(l);
                     return l;
                 }
             }
