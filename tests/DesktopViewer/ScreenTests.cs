@@ -76,7 +76,7 @@ namespace Obrotro.Tests.DesktopViewer
         {
             List<UsbDeviceData> chosen = Choose(Devices("Local", "Busy", "ThisSession", "OtherSession"), dialog =>
             {
-                CheckBox all = Get<CheckBox>(dialog, "sellectAll");
+                CheckBox all = Get<CheckBox>(dialog, "selectAll");
                 Assert.True(all.Visible);
                 all.Checked = true;
                 Get<CheckedListBox>(dialog, "deviceList").SetItemChecked(1, false);
@@ -93,7 +93,7 @@ namespace Obrotro.Tests.DesktopViewer
 
             chosen = Choose(Devices("Local", "Local"), dialog =>
             {
-                Assert.False(Get<CheckBox>(dialog, "sellectAll").Visible);
+                Assert.False(Get<CheckBox>(dialog, "selectAll").Visible);
                 Get<CheckedListBox>(dialog, "deviceList").SetItemChecked(0, true);
                 Get<Button>(dialog, "buttonCancel").PerformClick();
             });

@@ -48,8 +48,8 @@ namespace Obrotro.DesktopViewer.Ctxgusb
             // so no gap is left.
             if (this.deviceList.Items.Count < 4)
             {
-                this.Height -= this.sellectAll.Height;
-                this.sellectAll.Hide();
+                this.Height -= this.selectAll.Height;
+                this.selectAll.Hide();
             }
             
             // The info section starts collapsed. Its height is removed here so the toggle handler
@@ -102,14 +102,14 @@ namespace Obrotro.DesktopViewer.Ctxgusb
             }
         }
 
-        // Toggels the checked-property on all the boxes based on status of the sellectAll-box 
-        private void sellectAll_CheckedChanged(object sender, EventArgs e)
+        // Toggels the checked-property on all the boxes based on status of the selectAll-box 
+        private void selectAll_CheckedChanged(object sender, EventArgs e)
         {
             // SetItemChecked raises ItemCheck for each item, so the Attach flags follow the
             // select-all box both ways.
             for (int i = 0; i < this.deviceList.Items.Count; i++)
             {
-                this.deviceList.SetItemChecked(i, this.sellectAll.Checked);
+                this.deviceList.SetItemChecked(i, this.selectAll.Checked);
             }
         }
 
@@ -217,7 +217,7 @@ namespace Obrotro.DesktopViewer.Ctxgusb
             this.buttonConnect = new System.Windows.Forms.Button();
             this.deviceList = new System.Windows.Forms.CheckedListBox();
             this.label1 = new System.Windows.Forms.Label();
-            this.sellectAll = new System.Windows.Forms.CheckBox();
+            this.selectAll = new System.Windows.Forms.CheckBox();
             this.panel1 = new System.Windows.Forms.Panel();
             this.extraInfoButton = new System.Windows.Forms.Button();
             this.label2 = new System.Windows.Forms.Label();
@@ -264,10 +264,10 @@ namespace Obrotro.DesktopViewer.Ctxgusb
             // 
             // sellectAll
             // 
-            resources.ApplyResources(this.sellectAll, "sellectAll");
-            this.sellectAll.Name = "sellectAll";
-            this.sellectAll.UseVisualStyleBackColor = true;
-            this.sellectAll.CheckedChanged += new System.EventHandler(this.sellectAll_CheckedChanged);
+            resources.ApplyResources(this.selectAll, "sellectAll");
+            this.selectAll.Name = "sellectAll";
+            this.selectAll.UseVisualStyleBackColor = true;
+            this.selectAll.CheckedChanged += new System.EventHandler(this.selectAll_CheckedChanged);
             // 
             // panel1
             // 
@@ -306,7 +306,7 @@ namespace Obrotro.DesktopViewer.Ctxgusb
             // topTablePanel
             // 
             resources.ApplyResources(this.topTablePanel, "topTablePanel");
-            this.topTablePanel.Controls.Add(this.sellectAll, 0, 1);
+            this.topTablePanel.Controls.Add(this.selectAll, 0, 1);
             this.topTablePanel.Controls.Add(this.label1, 0, 0);
             this.topTablePanel.Name = "topTablePanel";
             // 
@@ -378,7 +378,7 @@ namespace Obrotro.DesktopViewer.Ctxgusb
         private System.Windows.Forms.Button buttonCancel;
         private System.Windows.Forms.Button buttonConnect;
         private System.Windows.Forms.Label label1;
-        private System.Windows.Forms.CheckBox sellectAll;
+        private System.Windows.Forms.CheckBox selectAll;
         private System.Windows.Forms.Panel panel1;
         private System.Windows.Forms.Label label2;
         private System.Windows.Forms.TableLayoutPanel mainTablePanel;
