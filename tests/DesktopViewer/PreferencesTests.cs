@@ -100,7 +100,7 @@ namespace Obrotro.Tests.DesktopViewer
                 string stubs = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(PreferencesTests).Assembly.Location), "../../../../stubs"));
                 Environment.SetEnvironmentVariable("PATH", stubs + ":" + Environment.GetEnvironmentVariable("PATH"));
                 Environment.SetEnvironmentVariable("OBROTRO_CONFIG_STORE", Path.GetDirectoryName(EngineStore.StorePath));
-                typeof(FlashPage).GetMethod("linkLabel1_LinkClicked", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(flash, new object[] { null, null });
+                typeof(FlashPage).GetMethod("pluginLabel_LinkClicked", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(flash, new object[] { null, null });
                 string log = Path.Combine(Path.GetDirectoryName(EngineStore.StorePath), "host.log");
                 WaitFor(() => File.Exists(log) && File.ReadAllText(log).Contains("xdg-open https://example.com/get"));
                 Ok(dialog);

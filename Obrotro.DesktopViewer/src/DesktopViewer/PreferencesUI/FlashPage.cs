@@ -127,7 +127,7 @@ namespace Obrotro.DesktopViewer.PreferencesUI
             return "\"" + address.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
         }
 
-        private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        private void pluginLabel_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             // Send user to installation site for flash
             Process.Start("xdg-open", AsOneArgument(this.flashSettings.DownloadURL));
@@ -248,7 +248,7 @@ namespace Obrotro.DesktopViewer.PreferencesUI
             this.pluginLabel.Name = "pluginLabel";
             this.pluginLabel.TabStop = true;
             this.pluginLabel.UseCompatibleTextRendering = true;
-            this.pluginLabel.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabel1_LinkClicked);
+            this.pluginLabel.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.pluginLabel_LinkClicked);
             // 
             // infoPictureBox
             // 
