@@ -26,11 +26,11 @@ namespace Obrotro.DesktopViewer.PreferencesUI
             InitializeComponent();
 
             //Move remember button to the bottom left-hand corner
-            Point remenberButtonLocation = this.rememberCheckBox.Location;
-            remenberButtonLocation.Offset(panel1.Location);
+            Point rememberButtonLocation = this.rememberCheckBox.Location;
+            rememberButtonLocation.Offset(panel1.Location);
 
             panel1.Controls.Remove(this.rememberCheckBox);
-            this.rememberCheckBox.Location = remenberButtonLocation;
+            this.rememberCheckBox.Location = rememberButtonLocation;
 
             this.Controls.Add(this.rememberCheckBox);
             // Index 0 puts the checkbox in front, so panel1 does not cover it.
