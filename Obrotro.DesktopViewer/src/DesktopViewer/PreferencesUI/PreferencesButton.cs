@@ -60,7 +60,7 @@ namespace Obrotro.DesktopViewer.PreferencesUI
             this.BackColor = this.selected ? standardSelected : standardNormal;
         }
 
-        private void buttonImage_Click(object sender, EventArgs e)
+        private void largeButton_Click(object sender, EventArgs e)
         {
             select();
         }
@@ -172,7 +172,7 @@ namespace Obrotro.DesktopViewer.PreferencesUI
             this.largeButton.Image = global::Obrotro.DesktopViewer.Properties.Resources._000_FileAccess_h32bit_32;
             this.largeButton.Name = "largeButton";
             this.largeButton.UseVisualStyleBackColor = false;
-            this.largeButton.Click += new System.EventHandler(this.buttonImage_Click);
+            this.largeButton.Click += new System.EventHandler(this.largeButton_Click);
             // 
             // horizontalLine
             // 
