@@ -23,34 +23,34 @@ namespace Obrotro.DesktopViewer
 			if(this.label1.Height == 13) label1.Height = 17;
 		}
 
-		private Color HoverTextColor1 = Color.White;
+		private Color hoverTextColor = Color.White;
 		[DefaultValue(typeof(Color), "White")]
 		[Browsable(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
 		public Color HoverTextColor
 		{
 			get
 			{
-				return HoverTextColor1;
+				return hoverTextColor;
 			}
 			set
 			{
-				HoverTextColor1 = value;
+				hoverTextColor = value;
 				// The label updates at once, not only on the next state change.
 				SetLabelColour();
 			}
 		}
 
-		private Color NormalTextColor1 = Color.Silver;
+		private Color normalTextColor = Color.Silver;
 		[Browsable(true), DefaultValue(typeof(Color), "Silver"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
 		public Color NormalTextColor
 		{
 			get
 			{
-				return NormalTextColor1;
+				return normalTextColor;
 			}
 			set
 			{
-				NormalTextColor1 = value;
+				normalTextColor = value;
 				SetLabelColour();
 			}
 		}
