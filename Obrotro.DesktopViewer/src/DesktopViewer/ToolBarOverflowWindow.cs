@@ -16,31 +16,31 @@ namespace Obrotro.DesktopViewer
             InitializeComponent();
         }
 
-        public ToolBarOverflowWindow(IEnumerable<ToolBarButton> tbb) : this()
+        public ToolBarOverflowWindow(IEnumerable<ToolBarButton> buttons) : this()
         {
             int maxWidth = 0;
             int heightTotal = 0;
             SuspendLayout();
-            foreach (ToolBarButton button in tbb)
+            foreach (ToolBarButton button in buttons)
             {
-                BitmapButton b = button.CreateProxyButton();
+                BitmapButton proxy = button.CreateProxyButton();
                 // This is added after the proxy's own Click handler, so the source button's Click
                 // runs before the popup closes.
-                b.Click += delegate { Close(); };
-                b.MouseEnter += bb_MouseEnter;
-                b.MouseLeave += bb_MouseLeave;
+                proxy.Click += delegate { Close(); };
+                proxy.MouseEnter += proxy_MouseEnter;
+                proxy.MouseLeave += proxy_MouseLeave;
 
                 // Each button must have an ImageNormal, otherwise this line throws. The proxy is
                 // sized to that image.
-                b.Height = button.ImageNormal.Height;
-                b.Width = button.ImageNormal.Width;
+                proxy.Height = button.ImageNormal.Height;
+                proxy.Width = button.ImageNormal.Width;
                 // The window is as wide as the widest button and as tall as all buttons stacked:
                 // buttons of 40x30 and 50x30 give 50x60. No buttons gives 0x0.
-                maxWidth = Math.Max(b.Width, maxWidth);
-                heightTotal += b.Height;
-                toolTip1.SetToolTip(b, button.Text);
+                maxWidth = Math.Max(proxy.Width, maxWidth);
+                heightTotal += proxy.Height;
+                toolTip1.SetToolTip(proxy, button.Text);
 
-                Controls.Add(b);
+                Controls.Add(proxy);
             }
             {
 				var s = new Size(maxWidth, heightTotal);
@@ -53,17 +53,17 @@ namespace Obrotro.DesktopViewer
             }
         }
 
-        void bb_MouseLeave(object sender, EventArgs e)
+        void proxy_MouseLeave(object sender, EventArgs e)
         {
             OnMouseLeave(e);
         }
 
-        void bb_MouseEnter(object sender, EventArgs e)
+        void proxy_MouseEnter(object sender, EventArgs e)
         {
             OnMouseEnter(e);
         }
 
-        private void ToolbarOverflowWindow_Deactivate(object sender, EventArgs e)
+        private void ToolBarOverflowWindow_Deactivate(object sender, EventArgs e)
         {
             // Activating anything else closes the popup.
             Close();
@@ -105,7 +105,7 @@ namespace Obrotro.DesktopViewer
             this.ShowIcon = false;
             this.ShowInTaskbar = false;
             this.Text = "ToolBarOverflowWindow";
-            this.Deactivate += new System.EventHandler(this.ToolbarOverflowWindow_Deactivate);
+            this.Deactivate += new System.EventHandler(this.ToolBarOverflowWindow_Deactivate);
             this.ResumeLayout(false);
         }
         #endregion
