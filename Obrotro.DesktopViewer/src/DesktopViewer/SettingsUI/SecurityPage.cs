@@ -156,7 +156,7 @@ namespace Obrotro.DesktopViewer.SettingsUI
                 _FileAccessSecurityPersist = cdmSettings.Remember;
                 // An engine value not matched by any case leaves the combo box selection as it
                 // was.
-                switch	((SecuritySettings.icoSecuritySetting)cdmSettings.securitySetting) 
+                switch (cdmSettings.securitySetting)
 				{ 
 					case (SecuritySettings.icoSecuritySetting.None):  
                         FileAccessSecurity = SecuritySetting.Disabled; break;
@@ -186,7 +186,7 @@ namespace Obrotro.DesktopViewer.SettingsUI
 
                 #region Flash Acceleration
                 _FlashSecurityPersist = flashSettings.Remember;
-                switch	((SecuritySettings.icoSecuritySetting)flashSettings.securitySetting) 
+                switch (flashSettings.securitySetting)
 				{ 
 					case (SecuritySettings.icoSecuritySetting.None):  
                         FlashSecurity = SecuritySetting.Disabled; break;
