@@ -33,7 +33,7 @@ namespace Obrotro.DesktopViewer
         private void Supervise()
         {
             const int sleepTimeBetweenChecksMs = 30000;
-            const double gracePeriodDoNotCheckMs = 30;
+            const double gracePeriodDoNotCheckSec = 30;
             const int extraCloseWaitTimeSec = 300;
             while (true)
             {
@@ -48,7 +48,7 @@ namespace Obrotro.DesktopViewer
                         MainWindow sessionWindow = sessionWindowDate.Key;
                         // Windows younger than 30 seconds are skipped and keep their stored time
                         // unchanged.
-                        if (sessionWindow.GetSecondsSinceCreation() >= gracePeriodDoNotCheckMs)
+                        if (sessionWindow.GetSecondsSinceCreation() >= gracePeriodDoNotCheckSec)
                         {
                             if (sessionWindow.IsEngineAlive())
                                 extendTimeForWindows.Add(sessionWindow);
