@@ -1,4 +1,4 @@
-// Plays the desktop viewer's part for its screens (004): creates them, hands them the stand-in
+// Plays the desktop viewer's part for its screens: creates them, hands them the stand-in
 // ICA engine (stubs/ClientControls, which keeps its settings in OBROTRO_ICA_ENGINE_STORE) and
 // shows them. The argument names the screen:
 //   preferences   the preferences dialog with its Flash and microphone/webcam pages
