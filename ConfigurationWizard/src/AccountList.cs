@@ -13,7 +13,7 @@ namespace ConfigurationWizard
         private System.Windows.Forms.Label AccountListDescription;
         private System.Windows.Forms.ListBox AccountsListBox;
 
-        public AccountList(ConfiggurationWizBase parent, WizardPageType pageType)
+        public AccountList(ConfigurationWizBase parent, WizardPageType pageType)
             : base(parent, pageType)
         {
             InitializeComponent();

@@ -11,9 +11,9 @@ namespace ConfigurationWizard
     public class BasePage : UserControl
     {
         public WizardPageType pageType;
-        private ConfiggurationWizBase parentWizardForm;
+        private ConfigurationWizBase parentWizardForm;
 
-        public BasePage(ConfiggurationWizBase parent, WizardPageType pageType)
+        public BasePage(ConfigurationWizBase parent, WizardPageType pageType)
         {
             this.parentWizardForm = parent;
             this.pageType = pageType;
@@ -22,7 +22,7 @@ namespace ConfigurationWizard
             parent.PageCreated(this);
         }
 
-        public ConfiggurationWizBase ParentWizardForm
+        public ConfigurationWizBase ParentWizardForm
         {
             get { return parentWizardForm; }
         }

@@ -13,7 +13,7 @@ namespace ConfigurationWizard
     /// receiver. Pages move forward through PageChain, and pages can be marked as skipped while the
     /// wizard runs.
     /// </summary>
-    public class ConfiggurationWizBase : Form
+    public class ConfigurationWizBase : Form
     {
         public String GalretiaCompanyName = "";
         public String CertCommonName = "";
@@ -74,7 +74,7 @@ namespace ConfigurationWizard
         #endregion
 
         #region Constructor
-        public ConfiggurationWizBase()
+        public ConfigurationWizBase()
         {
             InitializeComponent();
             m_pageChain = new WizardPageChain(this);
@@ -690,15 +690,15 @@ namespace ConfigurationWizard
             int Y = Location.Y + Height / 2;
             Cursor.Position = new Point(X, Y);
 
-            ConfiggurationWizBase.mouse_event((int)(MouseEventFlags.LEFTDOWN), 0, 0, 0, 0);
-            ConfiggurationWizBase.mouse_event((int)(MouseEventFlags.LEFTUP), 0, 0, 0, 0);
+            ConfigurationWizBase.mouse_event((int)(MouseEventFlags.LEFTDOWN), 0, 0, 0, 0);
+            ConfigurationWizBase.mouse_event((int)(MouseEventFlags.LEFTUP), 0, 0, 0, 0);
         }
 
         #region Windows Form Designer generated code
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ConfiggurationWizBase));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ConfigurationWizBase));
             this.labelTopSeparatorLine = new System.Windows.Forms.Label();
             this.pagePanel = new System.Windows.Forms.Panel();
             this.waittimer = new System.Windows.Forms.Timer(this.components);
@@ -845,7 +845,7 @@ namespace ConfigurationWizard
             this.front.Interval = 500;
             this.front.Tick += new System.EventHandler(this.front_Tick);
             // 
-            // ConfiggurationWizBase
+            // ConfigurationWizBase
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
@@ -860,7 +860,7 @@ namespace ConfigurationWizard
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.KeyPreview = true;
             this.MinimumSize = new System.Drawing.Size(491, 395);
-            this.Name = "ConfiggurationWizBase";
+            this.Name = "ConfigurationWizBase";
             this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Hide;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Load += new System.EventHandler(this.Wizard_Load);

@@ -169,7 +169,7 @@ namespace ConfigurationWizard
 
         #endregion
 
-        public Confirmation(ConfiggurationWizBase parent, WizardPageType pageType)
+        public Confirmation(ConfigurationWizBase parent, WizardPageType pageType)
             : base(parent, pageType)
         {
             InitPage();

@@ -15,7 +15,7 @@ namespace ConfigurationWizard
         /// <summary>
         /// Page content is built here, but button labels and text are set later by pageLoad.
         /// </summary>
-        public FinishPage(ConfiggurationWizBase parent, WizardPageType pageType)
+        public FinishPage(ConfigurationWizBase parent, WizardPageType pageType)
             : base(parent, pageType)
         {
             InitPage();

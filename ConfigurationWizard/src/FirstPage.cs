@@ -26,7 +26,7 @@ namespace ConfigurationWizard
         /// </summary>
         private string DazzleConfigKey = @"Software\Obrotro\Dazzle";
         
-        public FirstPage(ConfiggurationWizBase parent, WizardPageType pageType) : base(parent, pageType)
+        public FirstPage(ConfigurationWizBase parent, WizardPageType pageType) : base(parent, pageType)
         {
             InitPage();
         }

@@ -11,7 +11,7 @@ namespace ConfigurationWizard
     {
         private System.Windows.Forms.Label InstallerMessage;
 
-        public Installer(ConfiggurationWizBase parent, WizardPageType pageType)
+        public Installer(ConfigurationWizBase parent, WizardPageType pageType)
             : base(parent, pageType)
         {
             InitializeComponent();

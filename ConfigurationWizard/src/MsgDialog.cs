@@ -7,7 +7,7 @@ namespace ConfigurationWizard
     /// </summary>
     public static class MsgDialog
     {
-        public static DialogResult ShowDialog(ConfiggurationWizBase owner, string text)
+        public static DialogResult ShowDialog(ConfigurationWizBase owner, string text)
         {
             return MessageBox.Show(owner, text, owner.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
@@ -15,7 +15,7 @@ namespace ConfigurationWizard
         /// <summary>
         /// Asks the user to go on (OK) or not (Cancel).
         /// </summary>
-        public static DialogResult ShowWarningDialog(ConfiggurationWizBase owner, string text)
+        public static DialogResult ShowWarningDialog(ConfigurationWizBase owner, string text)
         {
             return MessageBox.Show(owner, text, owner.Text, MessageBoxButtons.OKCancel, MessageBoxIcon.Warning);
         }

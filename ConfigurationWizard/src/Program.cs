@@ -82,7 +82,7 @@ namespace ConfigurationWizard
                 }
                 Application.EnableVisualStyles();
                 Application.SetCompatibleTextRenderingDefault(false);
-                ConfiggurationWizBase m_form = new ConfiggurationWizBase();
+                ConfigurationWizBase m_form = new ConfigurationWizBase();
                 if (args.Length != 0 && args[0] == @"StartedBySSP")
                 {
                     m_form.setSSPTitle();

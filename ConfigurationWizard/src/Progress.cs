@@ -13,7 +13,7 @@ namespace ConfigurationWizard
         private System.Windows.Forms.Label ProgressDescription;
         private System.Windows.Forms.ProgressBar UpdaterProgressBar;
 
-        public Progress(ConfiggurationWizBase parent, WizardPageType pageType)
+        public Progress(ConfigurationWizBase parent, WizardPageType pageType)
             : base(parent, pageType)
         {
             InitializeComponent();

@@ -12,7 +12,7 @@ namespace ConfigurationWizard
         private List<WizardPageType> skippedPages = new List<WizardPageType>();
         private int currentPage;
 
-        public WizardPageChain(ConfiggurationWizBase wizard)
+        public WizardPageChain(ConfigurationWizBase wizard)
         {
         }
 

@@ -40,7 +40,7 @@ namespace Obrotro.Tests.ConfigurationWizard
             using (WizardSession session = new WizardSession(Stores))
             {
                 // As started twice: the second finds the first's mutex and exits without a window.
-                ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + typeof(ConfiggurationWizBase).Assembly.Location + "\"") { UseShellExecute = false };
+                ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + typeof(ConfigurationWizBase).Assembly.Location + "\"") { UseShellExecute = false };
                 start.EnvironmentVariables["TMPDIR"] = session.Folder;
                 string log = Path.Combine(session.Folder, "ConfigurationWizard.txt");
                 using (Process first = Process.Start(start))
@@ -67,7 +67,7 @@ namespace Obrotro.Tests.ConfigurationWizard
         [Fact]
         public void StartedByTheReceiverItWaitsUntilTheInstallerHasFinished()
         {
-            MethodInfo isFinished = typeof(ConfiggurationWizBase).Assembly.GetType("ConfigurationWizard.Program")
+            MethodInfo isFinished = typeof(ConfigurationWizBase).Assembly.GetType("ConfigurationWizard.Program")
                 .GetMethod("IsInstallationFinished", BindingFlags.Static | BindingFlags.NonPublic);
             try
             {

@@ -24,7 +24,7 @@ namespace Obrotro.Tests.ConfigurationWizard
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "wizard-" + Guid.NewGuid().ToString("N"));
         public readonly List<string> Messages = new List<string>();
         public DialogResult Answer = DialogResult.OK;
-        public ConfiggurationWizBase Form;
+        public ConfigurationWizBase Form;
         Process receiver;
         readonly System.Windows.Forms.Timer answering = new System.Windows.Forms.Timer { Interval = 50 };
 
@@ -52,9 +52,9 @@ namespace Obrotro.Tests.ConfigurationWizard
         }
 
         /// <summary>As Program.Main: the form, then the title or the first-time flag the argument asks for.</summary>
-        public ConfiggurationWizBase Start(string argument = "")
+        public ConfigurationWizBase Start(string argument = "")
         {
-            Form = new ConfiggurationWizBase();
+            Form = new ConfigurationWizBase();
             if (argument == "StartedBySSP")
                 Form.setSSPTitle();
             if (argument == "StartedByReceiver")
@@ -81,7 +81,7 @@ namespace Obrotro.Tests.ConfigurationWizard
         /// <summary>A text of the wizard's FTUResource.</summary>
         public static string Text(string name)
         {
-            return new ResourceManager("ConfigurationWizard.Resource.FTUResource", typeof(ConfiggurationWizBase).Assembly).GetString(name);
+            return new ResourceManager("ConfigurationWizard.Resource.FTUResource", typeof(ConfigurationWizBase).Assembly).GetString(name);
         }
 
         public WizardPageType Page
