@@ -241,7 +241,7 @@ namespace ConfigurationWizard
 
             if (!CheckEnableFTU())
             {
-                PageChain.PageTobeskiped(WizardPageType.Installer);
+                PageChain.PageToBeSkipped(WizardPageType.Installer);
                 // Moves past Installer at once, so the wizard opens on the Start page.
                 PageChain.GoNext();
             }
@@ -404,9 +404,9 @@ namespace ConfigurationWizard
             if (m_pageChain.GetCurrentPage().pageType == WizardPageType.Start)
             {
                 //We have to go to the finish page, but start treats Cancel differently from Next
-                m_pageChain.PageTobeskiped(WizardPageType.AccountInfo);
-                m_pageChain.PageTobeskiped(WizardPageType.Confirmation);
-                m_pageChain.PageTobeskiped(WizardPageType.Progress);
+                m_pageChain.PageToBeSkipped(WizardPageType.AccountInfo);
+                m_pageChain.PageToBeSkipped(WizardPageType.Confirmation);
+                m_pageChain.PageToBeSkipped(WizardPageType.Progress);
                 Enablewait(false);
                 NextPage ();
             }
@@ -423,7 +423,7 @@ namespace ConfigurationWizard
             if (discoveredAccounts.Count == 1)
             {
                 selectedAccount = discoveredAccounts[0];
-                m_pageChain.PageTobeskiped(WizardPageType.AccountInfo);
+                m_pageChain.PageToBeSkipped(WizardPageType.AccountInfo);
             }
         }
 
@@ -619,9 +619,9 @@ namespace ConfigurationWizard
             pagePanel.Refresh();
         }
 
-        public Boolean isPreviosPageSkiped()
+        public Boolean isPreviousPageSkipped()
         {
-            return PageChain.isPreviosPageSkiped();
+            return PageChain.isPreviousPageSkipped();
         }
         #endregion
 

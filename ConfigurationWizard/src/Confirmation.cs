@@ -217,7 +217,7 @@ namespace ConfigurationWizard
 
             // Back stays in whatever state it had when the previous page was skipped; otherwise it
             // is turned on.
-            if (!this.ParentWizardForm.isPreviosPageSkiped())
+            if (!this.ParentWizardForm.isPreviousPageSkipped())
             {
                 this.ParentWizardForm.enableBackButton(true);
             }
@@ -384,7 +384,7 @@ namespace ConfigurationWizard
                 // Skipping the progress page also clears the reboot and updater-error flags, so
                 // nothing left from an earlier pass through the wizard carries on. Back is
                 // disabled because the account is already trusted at this point.
-                ParentWizardForm.PageChain.PageTobeskiped(WizardPageType.Progress);
+                ParentWizardForm.PageChain.PageToBeSkipped(WizardPageType.Progress);
                 ParentWizardForm.m_isRebootRequired = false;
                 ParentWizardForm.m_isUpdaterError = false;
                 ParentWizardForm.enableBackButton(false);

@@ -44,12 +44,12 @@ namespace ConfigurationWizard
             MoveTo(FindPage(currentPage - 1, -1));
         }
 
-        public void PageTobeskiped(WizardPageType pageType)
+        public void PageToBeSkipped(WizardPageType pageType)
         {
             skippedPages.Add(pageType);
         }
 
-        public bool isPreviosPageSkiped()
+        public bool isPreviousPageSkipped()
         {
             return currentPage > 0 && skippedPages.Contains(pages[currentPage - 1].pageType);
         }
