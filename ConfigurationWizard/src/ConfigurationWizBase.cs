@@ -277,11 +277,11 @@ namespace ConfigurationWizard
                 {
                     // For configuration status, LParam 0 means success, 11 takes the finish or
                     // handoff path, and any other value is passed on as an error code.
-                    if (m.LParam.ToInt32() == 0)
+                    if (m.LParam.ToInt32() == (int)ErrorStatus.SUCCESS)
                     {
                         handleConfigSuccess();
                     }
-                    else if (m.LParam.ToInt32() == 11)
+                    else if (m.LParam.ToInt32() == (int)ErrorStatus.STOREURLSUCCESS)
                     {
                         // When launched by the receiver, the wizard jumps to the Finish page.
                         // Otherwise it notifies the other clients and closes.

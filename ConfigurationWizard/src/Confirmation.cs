@@ -546,11 +546,11 @@ namespace ConfigurationWizard
         /// </summary>
         public override void updateProgress(int error)
         {
-            if (error == 2)
+            if (error == (int)ErrorStatus.ACCOUNTEXISTS)
             {
                 MsgDialog.ShowDialog(ParentWizardForm, ConfigurationWizard.Resource.FTUResource.AccountExists);
             }
-            if (error == 10)
+            if (error == (int)ErrorStatus.STOREALREADYEXISTS)
             {
                 MsgDialog.ShowDialog(ParentWizardForm, ConfigurationWizard.Resource.FTUResource.StoreExists);
             }

@@ -63,17 +63,17 @@ namespace ConfigurationWizard
             // Input is re-enabled for every code, including ones that show no message, so the user
             // can retry.
             enableComponents(true);
-            if (error == 4)
+            if (error == (int)ErrorStatus.EMAILDISCOVERYFAILURE)
             {
                 MsgDialog.ShowDialog(ParentWizardForm, Resource.FTUResource.EmaildiscoveryFailure);
             }
-            if (error == 8)
+            if (error == (int)ErrorStatus.CERTIFICATIONFAILURE)
             {
                 MsgDialog.ShowDialog(ParentWizardForm, Resource.FTUResource.CertificateFailureMsg);
             }
             // Codes 2 and 10 pick their message by how the address was entered: discovery from an
             // e-mail, or a direct address.
-            if (error == 2)
+            if (error == (int)ErrorStatus.ACCOUNTEXISTS)
             {
                 if (optedOption.option == configType.EmailDiscovery)
                 {
@@ -84,11 +84,11 @@ namespace ConfigurationWizard
                     MsgDialog.ShowDialog(ParentWizardForm, Resource.FTUResource.AccountExists);
                 }
             }
-            if (error == 1)
+            if (error == (int)ErrorStatus.INVALIDSCHEMA)
             {
                 MsgDialog.ShowDialog(ParentWizardForm, Resource.FTUResource.InvalidSchema);
             }
-            if (error == 10)
+            if (error == (int)ErrorStatus.STOREALREADYEXISTS)
             {
                 if (optedOption.option == configType.EmailDiscovery)
                 {
@@ -99,27 +99,27 @@ namespace ConfigurationWizard
                     MsgDialog.ShowDialog(ParentWizardForm, Resource.FTUResource.StoreExists);
                 }
             }
-            if (error == 7)
+            if (error == (int)ErrorStatus.UNKNOWNERROR)
             {
                 MsgDialog.ShowDialog(ParentWizardForm, Resource.FTUResource.UnknownError);
             }
-            if (error == 9)
+            if (error == (int)ErrorStatus.URLISNOTREACHABLE)
             {
                 MsgDialog.ShowDialog(ParentWizardForm, Resource.FTUResource.UnreachableURL);
             }
-            if (error == 5)
+            if (error == (int)ErrorStatus.NOACCOUNTAVAILABLE)
             {
                 MsgDialog.ShowDialog(ParentWizardForm, Resource.FTUResource.NoAccountAvailable);
             }
-            if (error == 12)
+            if (error == (int)ErrorStatus.REQUESTEDACCOUNTALREADYEXISTS)
             {
                 MsgDialog.ShowDialog(ParentWizardForm, Resource.FTUResource.RequestedAccountAlreadyAdded);
             }
-            if (error == 6)
+            if (error == (int)ErrorStatus.REQUESTEDACCOUNTNOTAVAILABLE)
             {
                 MsgDialog.ShowDialog(ParentWizardForm, Resource.FTUResource.RequestedAccountNotExists);
             }
-            if (error == 13)
+            if (error == (int)ErrorStatus.URLINVALID)
             {
                 // The message includes the text the user entered, already trimmed.
                 string msg = String.Format(Resource.FTUResource.UrlInvalid, optedOption.value);
@@ -127,7 +127,7 @@ namespace ConfigurationWizard
             }
             // Code 14 shows no message of its own. It asks the user whether to continue without
             // certificate validation.
-            if (error == 14)
+            if (error == (int)ErrorStatus.SHOWCERTWARNING)
             {
                 processContinueWithoutCertValidation();
             }
@@ -139,7 +139,7 @@ namespace ConfigurationWizard
             // resubmitted with type 4, and the page returns to its waiting state.
             if (MsgDialog.ShowWarningDialog(ParentWizardForm, String.Format(Resource.FTUResource.CertValidationWarning,ParentWizardForm.CertCommonName.ToString())) == DialogResult.OK)
             {
-                Receiver.ConfigureCR(optedOption.value, 4u);                
+                Receiver.ConfigureCR(optedOption.value, (uint)configType.StoreURLWithoutCertValidation);                
                 ParentWizardForm.Enablewait(true);
                 enableComponents(false);
 
