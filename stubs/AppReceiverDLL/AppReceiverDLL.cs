@@ -28,6 +28,11 @@ using System.Windows.Forms;
 public static class AppReceiverDLL
 {
     const int WM_USER = 1024;
+    // The wizard's messages, by the names its Receiver class gives them.
+    const int WM_AppReceiverExited = WM_USER + 200, WM_AppReceiverStarted = WM_USER + 201, WM_ExitApp = WM_USER + 202,
+        WM_ConfigCRStatus = WM_USER + 203, WM_UpdaterProgress = WM_USER + 204, WM_AccountInfo = WM_USER + 205,
+        WM_RebootRequired = WM_USER + 206, WM_CompanyName = WM_USER + 207, WM_UpdaterError = WM_USER + 208,
+        WM_CertCommonName = WM_USER + 209;
     const int ConfigSuccess = 0, EmailDiscoveryFailure = 4, NoAccountAvailable = 5, UnknownError = 7, UrlNotReachable = 9,
         StoreAlreadyExists = 10, StoreUrlSuccess = 11, UrlInvalid = 13, ShowCertWarning = 14;
     static readonly string[] s_updaterTypes = { "none", "obrotro", "merchandisingServer" };
@@ -72,8 +77,8 @@ public static class AppReceiverDLL
     }
 
     /// <summary>
-    /// Messages go to this window from now on; it is told when the Receiver exits (200), starts (201) or
-    /// asks it to exit (202). True when the Receiver runs.
+    /// Messages go to this window from now on; it is told when the Receiver exits (WM_AppReceiverExited),
+    /// starts (WM_AppReceiverStarted) or asks it to exit (WM_ExitApp). True when the Receiver runs.
     /// </summary>
     public static bool RegisterAppMonitor(IntPtr window)
     {
@@ -101,7 +106,8 @@ public static class AppReceiverDLL
     /// <summary>
     /// Option 1 looks the store up by the e-mail's domain, 2 by its address, 4 as 2 without checking the
     /// certificate (the wizard sends 4 again with what was typed, e-mail or address). The answer comes
-    /// later: company (207), accounts (205) and status 0, or the status of what failed (203).
+    /// later: company (WM_CompanyName), accounts (WM_AccountInfo) and status 0, or the status of what
+    /// failed (WM_ConfigCRStatus).
     /// </summary>
     public static void ConfigureCR(string address, uint option)
     {
@@ -176,7 +182,7 @@ public static class AppReceiverDLL
     /// <summary>Tells the registered window how far the update is (WM_UpdaterProgress).</summary>
     public static void SetUpdaterProgress(int status)
     {
-        Post(WM_USER + 204, new IntPtr(status));
+        Post(WM_UpdaterProgress, new IntPtr(status));
     }
 
     /// <summary>Tells the Receiver's clients that the accounts changed.</summary>
@@ -209,15 +215,15 @@ public static class AppReceiverDLL
             s_configured = store;
             if (status == ShowCertWarning)
             {
-                PostText(WM_USER + 209, store.Certificate);
+                PostText(WM_CertCommonName, store.Certificate);
             }
             if (status == ConfigSuccess || status == StoreUrlSuccess)
             {
-                PostText(WM_USER + 207, store.Company);
+                PostText(WM_CompanyName, store.Company);
             }
             if (status == ConfigSuccess)
             {
-                PostText(WM_USER + 205, string.Join(";", store.Accounts));
+                PostText(WM_AccountInfo, string.Join(";", store.Accounts));
             }
             if (status == StoreUrlSuccess)
             {
@@ -226,7 +232,7 @@ public static class AppReceiverDLL
                     File.AppendAllText(AccountsPath, store.Address + " " + account + Environment.NewLine);
                 }
             }
-            Post(WM_USER + 203, new IntPtr(status));
+            Post(WM_ConfigCRStatus, new IntPtr(status));
         }
     }
 
@@ -338,7 +344,7 @@ public static class AppReceiverDLL
 
     /// <summary>
     /// The update of the primary account's store, told to the window registered when it began:
-    /// progress steps, then done (100) or failed (208).
+    /// progress steps, then done (100) or failed (WM_UpdaterError).
     /// </summary>
     static void Update(Store store)
     {
@@ -353,11 +359,11 @@ public static class AppReceiverDLL
         }
         if (store.Reboot)
         {
-            Post(WM_USER + 206, new IntPtr(1));
+            Post(WM_RebootRequired, new IntPtr(1));
         }
         if (store.UpdaterError)
         {
-            Post(WM_USER + 208, new IntPtr(1));
+            Post(WM_UpdaterError, new IntPtr(1));
         }
         else
         {
@@ -396,13 +402,13 @@ public static class AppReceiverDLL
         if (File.Exists(exit))
         {
             File.Delete(exit);
-            Post(WM_USER + 202, IntPtr.Zero);
+            Post(WM_ExitApp, IntPtr.Zero);
         }
         bool running = ReceiverRunning();
         if (running != s_receiverRunning)
         {
             s_receiverRunning = running;
-            Post(running ? WM_USER + 201 : WM_USER + 200, IntPtr.Zero);
+            Post(running ? WM_AppReceiverStarted : WM_AppReceiverExited, IntPtr.Zero);
         }
     }
 
