@@ -610,7 +610,7 @@ namespace ConfigurationWizard
         #endregion
 
         #region changing wizzar height
-        public void refreshDialogHieght(int height)
+        public void refreshDialogHeight(int height)
         {
             // The form height includes the bottom panel, so the page area gets exactly the height
             // passed in.
@@ -947,7 +947,7 @@ namespace ConfigurationWizard
       /*
        * As it says on the tin
        */
-      public static Boolean IsRegestered()
+      public static Boolean IsRegistered()
       {
           return registered;
       }

@@ -183,7 +183,7 @@ namespace ConfigurationWizard
             ConfirmationDescription.Text = String.Format(ConfigurationWizard.Resource.FTUResource.ConfirmAccountDescription, this.ParentWizardForm.selectedAccount.name);
             // This must run before getMaintext and getDetailtext, because both read CurrentPlugins
             // and updaterType, which are set here.
-            this.getPluginsForAcount();
+            this.getPluginsForAccount();
 
             this.DetailNote.Text = ConfigurationWizard.Resource.FTUResource.Note;
             this.DetailDes.Text = this.getMaintext();
@@ -259,7 +259,7 @@ namespace ConfigurationWizard
         /// GetPluginsForAccount fills a ';'-separated list of plugin IDs. The updater type saved
         /// here is the one processNext checks when a primary account is added.
         /// </summary>
-        private void getPluginsForAcount()
+        private void getPluginsForAccount()
         {
             String plugins = "";
             Receiver.GetPluginsForAccount(ParentWizardForm.selectedAccount.id, ref plugins);

@@ -218,7 +218,7 @@ namespace ConfigurationWizard
             {
                 return true;
             }
-            else if (GetInsatllScope() == InstallScope.PerUser)
+            else if (GetInstallScope() == InstallScope.PerUser)
             {
                 return true;
             }
@@ -314,7 +314,7 @@ namespace ConfigurationWizard
         /// Determines Per Machine or User Scope of the Install
         /// </summary>
         /// <returns>Machine/User/Undetermined</returns>
-        private InstallScope GetInsatllScope()
+        private InstallScope GetInstallScope()
         {
 
             InstallScope iScope = InstallScope.Undetermined;

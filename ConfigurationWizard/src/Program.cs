@@ -9,7 +9,7 @@ namespace ConfigurationWizard
     using Microsoft.Win32;
     static class Program
     {
-        private static void initalizeTrace()
+        private static void initializeTrace()
         {
             Trace.Listeners.Clear();
             // The log file is named after the executable and placed in the temp folder, for
@@ -57,7 +57,7 @@ namespace ConfigurationWizard
         [STAThread]
         static void Main(string [] args)
         {
-            initalizeTrace();
+            initializeTrace();
             bool single_instance;
 	        // The mutex is Local, so there is one wizard per session. A second launch skips the UI
 	        // and exits at once.

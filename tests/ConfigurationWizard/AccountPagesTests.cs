@@ -176,12 +176,12 @@ namespace Obrotro.Tests.ConfigurationWizard
             {
                 session.StopReceiver();
                 session.Start();
-                Assert.False(global::ConfigurationWizard.Receiver.IsRegestered());
+                Assert.False(global::ConfigurationWizard.Receiver.IsRegistered());
                 // Next with no Receiver running still hands the address on and waits
                 session.Submit("apps.example.test");
                 Assert.False(session.PageControl<TextBox>("email_textBox").Enabled);
                 session.StartReceiver();
-                session.Until(() => global::ConfigurationWizard.Receiver.IsRegestered());
+                session.Until(() => global::ConfigurationWizard.Receiver.IsRegistered());
             }
 
             const string trusted = WizardSession.OneStore + "trusted: yes\n";

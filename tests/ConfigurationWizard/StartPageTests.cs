@@ -188,7 +188,7 @@ namespace Obrotro.Tests.ConfigurationWizard
                 session.Submit("someone@example.test");
                 session.Control<Button>("Cancelbutton").PerformClick();
                 Assert.True(session.Form.IsDisposed || !session.Form.Visible);
-                Assert.False(global::ConfigurationWizard.Receiver.IsRegestered());
+                Assert.False(global::ConfigurationWizard.Receiver.IsRegistered());
                 Assert.Equal(0, Registry.GetValue(@"HKEY_CURRENT_USER\Software\Obrotro\Receiver", "EnableFTU", 1));
                 session.Pump(1500);
                 Assert.Empty(session.Messages);
@@ -197,7 +197,7 @@ namespace Obrotro.Tests.ConfigurationWizard
             {
                 session.Start();
                 session.Form.Close();
-                Assert.False(global::ConfigurationWizard.Receiver.IsRegestered());
+                Assert.False(global::ConfigurationWizard.Receiver.IsRegistered());
                 Assert.Equal(0, Registry.GetValue(@"HKEY_CURRENT_USER\Software\Obrotro\Receiver", "EnableFTU", 1));
             }
         }
