@@ -3,12 +3,12 @@ namespace ConfigurationWizard
     /// <summary>
     /// Starts with option None and an empty value so the fields are never null.
     /// </summary>
-    public class ChoosedOption
+    public class ChosenOption
     {
         public configType option;
         public string     value;
 
-        public ChoosedOption()
+        public ChosenOption()
         {
             option = configType.None;
             value = "";
@@ -37,7 +37,7 @@ namespace ConfigurationWizard
     /// </summary>
     public class BGResult
     {
-        public ChoosedOption op;
+        public ChosenOption op;
         public bool          res;
 
         public BGResult()

@@ -19,7 +19,7 @@ namespace ConfigurationWizard
         [ DllImport( "user32.dll" ) ] 
         public static extern bool AllowSetForegroundWindow(int dwProcessId); 
         // =================== Members ===================
-        private ChoosedOption optedOption = new ChoosedOption();
+        private ChosenOption optedOption = new ChosenOption();
 
         /// <summary>
         /// This subkey is read under both HKLM and HKCU.
