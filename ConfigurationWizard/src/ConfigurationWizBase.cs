@@ -47,7 +47,7 @@ namespace ConfigurationWizard
         private System.Windows.Forms.Timer waittimer;
         private System.Windows.Forms.Panel bottompanel;
         private System.Windows.Forms.Button BackButton;
-        private System.Windows.Forms.Label bottomSeprator;
+        private System.Windows.Forms.Label bottomSeparator;
         private System.Windows.Forms.ProgressBar waitBar;
         private System.Windows.Forms.Button NextButton;
         private System.Windows.Forms.Button Cancelbutton;
@@ -146,7 +146,7 @@ namespace ConfigurationWizard
             this.UseWaitCursor = enable;
             waitBar.Enabled = enable;
             waitBar.Visible = enable;
-            bottomSeprator.Visible = !enable;
+            bottomSeparator.Visible = !enable;
             NextButton.Enabled = !enable;
             if (enable)
             {
@@ -703,7 +703,7 @@ namespace ConfigurationWizard
             this.pagePanel = new System.Windows.Forms.Panel();
             this.waittimer = new System.Windows.Forms.Timer(this.components);
             this.bottompanel = new System.Windows.Forms.Panel();
-            this.bottomSeprator = new System.Windows.Forms.Label();
+            this.bottomSeparator = new System.Windows.Forms.Label();
             this.waitBar = new System.Windows.Forms.ProgressBar();
             this.buttonTableLayoutPanel = new System.Windows.Forms.TableLayoutPanel();
             this.BackButton = new System.Windows.Forms.Button();
@@ -741,7 +741,7 @@ namespace ConfigurationWizard
             // 
             // bottompanel
             // 
-            this.bottompanel.Controls.Add(this.bottomSeprator);
+            this.bottompanel.Controls.Add(this.bottomSeparator);
             this.bottompanel.Controls.Add(this.waitBar);
             this.bottompanel.Controls.Add(this.buttonTableLayoutPanel);
             this.bottompanel.Location = new System.Drawing.Point(0, 323);
@@ -749,15 +749,15 @@ namespace ConfigurationWizard
             this.bottompanel.Size = new System.Drawing.Size(485, 48);
             this.bottompanel.TabIndex = 1;
             // 
-            // bottomSeprator
+            // bottomSeparator
             // 
-            this.bottomSeprator.BackColor = System.Drawing.SystemColors.AppWorkspace;
-            this.bottomSeprator.ForeColor = System.Drawing.Color.Transparent;
-            this.bottomSeprator.Location = new System.Drawing.Point(0, 1);
-            this.bottomSeprator.Name = "bottomSeprator";
-            this.bottomSeprator.Size = new System.Drawing.Size(485, 2);
-            this.bottomSeprator.TabIndex = 3;
-            this.bottomSeprator.Text = "label1";
+            this.bottomSeparator.BackColor = System.Drawing.SystemColors.AppWorkspace;
+            this.bottomSeparator.ForeColor = System.Drawing.Color.Transparent;
+            this.bottomSeparator.Location = new System.Drawing.Point(0, 1);
+            this.bottomSeparator.Name = "bottomSeparator";
+            this.bottomSeparator.Size = new System.Drawing.Size(485, 2);
+            this.bottomSeparator.TabIndex = 3;
+            this.bottomSeparator.Text = "label1";
             // 
             // waitBar
             // 
