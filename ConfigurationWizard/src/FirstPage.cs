@@ -266,7 +266,7 @@ namespace ConfigurationWizard
             }
 
             // Every accepted branch above sets option, so this fails only if the enum value chosen
-            // equals NONE.
+            // equals None.
             if (optedOption.option != configType.None)
             {               
                   enableComponents(false);

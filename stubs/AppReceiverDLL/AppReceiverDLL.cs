@@ -1,4 +1,4 @@
-// STAND-IN for AppReceiverDLL, the Receiver's shim that the configuration wizard (002) calls. Not the
+// STAND-IN for AppReceiverDLL, the Receiver's shim that the configuration wizard calls. Not the
 // real shim: it holds only the members the wizard's Receiver wrapper calls, and does the Receiver's work
 // itself, inside the wizard's process, on the stores a person describes in a text file. It answers as
 // the Receiver does: later, on another thread, with the window messages WM_USER+200..209 posted to the

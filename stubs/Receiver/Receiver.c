@@ -1,4 +1,4 @@
-/* STAND-IN for the Receiver, the program that starts the configuration wizard (002) and answers it
+/* STAND-IN for the Receiver, the program that starts the configuration wizard and answers it
  * through its shim (stubs/AppReceiverDLL, which does the Receiver's work on the store file named by
  * OBROTRO_RECEIVER_STORE). A native program, so that the wizard finds a process named "Receiver" (Mono
  * names its own programs after the runtime). Given the wizard and its arguments, it starts it with mono,

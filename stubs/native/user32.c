@@ -1,6 +1,6 @@
 /*
  * STAND-IN for the user32.dll entries that Mono lacks (loaded by Mono as libuser32.so), called by
- * the configuration wizard (002) and the control panel (003). There are no Windows windows here:
+ * the configuration wizard and the control panel. There are no Windows windows here:
  * FindWindow finds none, bringing a window forward, posting it a message or reading its rectangle
  * does nothing and reports failure, and the calls with nothing to act on succeed.
  */
