@@ -13,7 +13,7 @@ namespace ConfigurationWizard
     /// receiver. Pages move forward through PageChain, and pages can be marked as skipped while the
     /// wizard runs.
     /// </summary>
-    public class ConfiggurationWizBase : Form
+    public class ConfigurationWizBase : Form
     {
         public String GalretiaCompanyName = "";
         public String CertCommonName = "";
@@ -47,7 +47,7 @@ namespace ConfigurationWizard
         private System.Windows.Forms.Timer waittimer;
         private System.Windows.Forms.Panel bottompanel;
         private System.Windows.Forms.Button BackButton;
-        private System.Windows.Forms.Label bottomSeprator;
+        private System.Windows.Forms.Label bottomSeparator;
         private System.Windows.Forms.ProgressBar waitBar;
         private System.Windows.Forms.Button NextButton;
         private System.Windows.Forms.Button Cancelbutton;
@@ -74,7 +74,7 @@ namespace ConfigurationWizard
         #endregion
 
         #region Constructor
-        public ConfiggurationWizBase()
+        public ConfigurationWizBase()
         {
             InitializeComponent();
             m_pageChain = new WizardPageChain(this);
@@ -146,7 +146,7 @@ namespace ConfigurationWizard
             this.UseWaitCursor = enable;
             waitBar.Enabled = enable;
             waitBar.Visible = enable;
-            bottomSeprator.Visible = !enable;
+            bottomSeparator.Visible = !enable;
             NextButton.Enabled = !enable;
             if (enable)
             {
@@ -241,7 +241,7 @@ namespace ConfigurationWizard
 
             if (!CheckEnableFTU())
             {
-                PageChain.PageTobeskiped(WizardPageType.Installer);
+                PageChain.PageToBeSkipped(WizardPageType.Installer);
                 // Moves past Installer at once, so the wizard opens on the Start page.
                 PageChain.GoNext();
             }
@@ -277,11 +277,11 @@ namespace ConfigurationWizard
                 {
                     // For configuration status, LParam 0 means success, 11 takes the finish or
                     // handoff path, and any other value is passed on as an error code.
-                    if (m.LParam.ToInt32() == 0)
+                    if (m.LParam.ToInt32() == (int)ErrorStatus.SUCCESS)
                     {
                         handleConfigSuccess();
                     }
-                    else if (m.LParam.ToInt32() == 11)
+                    else if (m.LParam.ToInt32() == (int)ErrorStatus.STOREURLSUCCESS)
                     {
                         // When launched by the receiver, the wizard jumps to the Finish page.
                         // Otherwise it notifies the other clients and closes.
@@ -404,9 +404,9 @@ namespace ConfigurationWizard
             if (m_pageChain.GetCurrentPage().pageType == WizardPageType.Start)
             {
                 //We have to go to the finish page, but start treats Cancel differently from Next
-                m_pageChain.PageTobeskiped(WizardPageType.AccountInfo);
-                m_pageChain.PageTobeskiped(WizardPageType.Confirmation);
-                m_pageChain.PageTobeskiped(WizardPageType.Progress);
+                m_pageChain.PageToBeSkipped(WizardPageType.AccountInfo);
+                m_pageChain.PageToBeSkipped(WizardPageType.Confirmation);
+                m_pageChain.PageToBeSkipped(WizardPageType.Progress);
                 Enablewait(false);
                 NextPage ();
             }
@@ -423,7 +423,7 @@ namespace ConfigurationWizard
             if (discoveredAccounts.Count == 1)
             {
                 selectedAccount = discoveredAccounts[0];
-                m_pageChain.PageTobeskiped(WizardPageType.AccountInfo);
+                m_pageChain.PageToBeSkipped(WizardPageType.AccountInfo);
             }
         }
 
@@ -610,7 +610,7 @@ namespace ConfigurationWizard
         #endregion
 
         #region changing wizzar height
-        public void refreshDialogHieght(int height)
+        public void refreshDialogHeight(int height)
         {
             // The form height includes the bottom panel, so the page area gets exactly the height
             // passed in.
@@ -619,9 +619,9 @@ namespace ConfigurationWizard
             pagePanel.Refresh();
         }
 
-        public Boolean isPreviosPageSkiped()
+        public Boolean isPreviousPageSkipped()
         {
-            return PageChain.isPreviosPageSkiped();
+            return PageChain.isPreviousPageSkipped();
         }
         #endregion
 
@@ -690,20 +690,20 @@ namespace ConfigurationWizard
             int Y = Location.Y + Height / 2;
             Cursor.Position = new Point(X, Y);
 
-            ConfiggurationWizBase.mouse_event((int)(MouseEventFlags.LEFTDOWN), 0, 0, 0, 0);
-            ConfiggurationWizBase.mouse_event((int)(MouseEventFlags.LEFTUP), 0, 0, 0, 0);
+            ConfigurationWizBase.mouse_event((int)(MouseEventFlags.LEFTDOWN), 0, 0, 0, 0);
+            ConfigurationWizBase.mouse_event((int)(MouseEventFlags.LEFTUP), 0, 0, 0, 0);
         }
 
         #region Windows Form Designer generated code
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ConfiggurationWizBase));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ConfigurationWizBase));
             this.labelTopSeparatorLine = new System.Windows.Forms.Label();
             this.pagePanel = new System.Windows.Forms.Panel();
             this.waittimer = new System.Windows.Forms.Timer(this.components);
             this.bottompanel = new System.Windows.Forms.Panel();
-            this.bottomSeprator = new System.Windows.Forms.Label();
+            this.bottomSeparator = new System.Windows.Forms.Label();
             this.waitBar = new System.Windows.Forms.ProgressBar();
             this.buttonTableLayoutPanel = new System.Windows.Forms.TableLayoutPanel();
             this.BackButton = new System.Windows.Forms.Button();
@@ -741,7 +741,7 @@ namespace ConfigurationWizard
             // 
             // bottompanel
             // 
-            this.bottompanel.Controls.Add(this.bottomSeprator);
+            this.bottompanel.Controls.Add(this.bottomSeparator);
             this.bottompanel.Controls.Add(this.waitBar);
             this.bottompanel.Controls.Add(this.buttonTableLayoutPanel);
             this.bottompanel.Location = new System.Drawing.Point(0, 323);
@@ -749,15 +749,15 @@ namespace ConfigurationWizard
             this.bottompanel.Size = new System.Drawing.Size(485, 48);
             this.bottompanel.TabIndex = 1;
             // 
-            // bottomSeprator
+            // bottomSeparator
             // 
-            this.bottomSeprator.BackColor = System.Drawing.SystemColors.AppWorkspace;
-            this.bottomSeprator.ForeColor = System.Drawing.Color.Transparent;
-            this.bottomSeprator.Location = new System.Drawing.Point(0, 1);
-            this.bottomSeprator.Name = "bottomSeprator";
-            this.bottomSeprator.Size = new System.Drawing.Size(485, 2);
-            this.bottomSeprator.TabIndex = 3;
-            this.bottomSeprator.Text = "label1";
+            this.bottomSeparator.BackColor = System.Drawing.SystemColors.AppWorkspace;
+            this.bottomSeparator.ForeColor = System.Drawing.Color.Transparent;
+            this.bottomSeparator.Location = new System.Drawing.Point(0, 1);
+            this.bottomSeparator.Name = "bottomSeparator";
+            this.bottomSeparator.Size = new System.Drawing.Size(485, 2);
+            this.bottomSeparator.TabIndex = 3;
+            this.bottomSeparator.Text = "label1";
             // 
             // waitBar
             // 
@@ -845,7 +845,7 @@ namespace ConfigurationWizard
             this.front.Interval = 500;
             this.front.Tick += new System.EventHandler(this.front_Tick);
             // 
-            // ConfiggurationWizBase
+            // ConfigurationWizBase
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
@@ -860,7 +860,7 @@ namespace ConfigurationWizard
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.KeyPreview = true;
             this.MinimumSize = new System.Drawing.Size(491, 395);
-            this.Name = "ConfiggurationWizBase";
+            this.Name = "ConfigurationWizBase";
             this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Hide;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Load += new System.EventHandler(this.Wizard_Load);
@@ -947,7 +947,7 @@ namespace ConfigurationWizard
       /*
        * As it says on the tin
        */
-      public static Boolean IsRegestered()
+      public static Boolean IsRegistered()
       {
           return registered;
       }

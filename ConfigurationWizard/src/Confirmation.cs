@@ -169,7 +169,7 @@ namespace ConfigurationWizard
 
         #endregion
 
-        public Confirmation(ConfiggurationWizBase parent, WizardPageType pageType)
+        public Confirmation(ConfigurationWizBase parent, WizardPageType pageType)
             : base(parent, pageType)
         {
             InitPage();
@@ -183,7 +183,7 @@ namespace ConfigurationWizard
             ConfirmationDescription.Text = String.Format(ConfigurationWizard.Resource.FTUResource.ConfirmAccountDescription, this.ParentWizardForm.selectedAccount.name);
             // This must run before getMaintext and getDetailtext, because both read CurrentPlugins
             // and updaterType, which are set here.
-            this.getPluginsForAcount();
+            this.getPluginsForAccount();
 
             this.DetailNote.Text = ConfigurationWizard.Resource.FTUResource.Note;
             this.DetailDes.Text = this.getMaintext();
@@ -217,7 +217,7 @@ namespace ConfigurationWizard
 
             // Back stays in whatever state it had when the previous page was skipped; otherwise it
             // is turned on.
-            if (!this.ParentWizardForm.isPreviosPageSkiped())
+            if (!this.ParentWizardForm.isPreviousPageSkipped())
             {
                 this.ParentWizardForm.enableBackButton(true);
             }
@@ -259,7 +259,7 @@ namespace ConfigurationWizard
         /// GetPluginsForAccount fills a ';'-separated list of plugin IDs. The updater type saved
         /// here is the one processNext checks when a primary account is added.
         /// </summary>
-        private void getPluginsForAcount()
+        private void getPluginsForAccount()
         {
             String plugins = "";
             Receiver.GetPluginsForAccount(ParentWizardForm.selectedAccount.id, ref plugins);
@@ -384,7 +384,7 @@ namespace ConfigurationWizard
                 // Skipping the progress page also clears the reboot and updater-error flags, so
                 // nothing left from an earlier pass through the wizard carries on. Back is
                 // disabled because the account is already trusted at this point.
-                ParentWizardForm.PageChain.PageTobeskiped(WizardPageType.Progress);
+                ParentWizardForm.PageChain.PageToBeSkipped(WizardPageType.Progress);
                 ParentWizardForm.m_isRebootRequired = false;
                 ParentWizardForm.m_isUpdaterError = false;
                 ParentWizardForm.enableBackButton(false);
@@ -546,11 +546,11 @@ namespace ConfigurationWizard
         /// </summary>
         public override void updateProgress(int error)
         {
-            if (error == 2)
+            if (error == (int)ErrorStatus.ACCOUNTEXISTS)
             {
                 MsgDialog.ShowDialog(ParentWizardForm, ConfigurationWizard.Resource.FTUResource.AccountExists);
             }
-            if (error == 10)
+            if (error == (int)ErrorStatus.STOREALREADYEXISTS)
             {
                 MsgDialog.ShowDialog(ParentWizardForm, ConfigurationWizard.Resource.FTUResource.StoreExists);
             }

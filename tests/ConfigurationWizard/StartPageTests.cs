@@ -40,7 +40,7 @@ namespace Obrotro.Tests.ConfigurationWizard
             using (WizardSession session = new WizardSession(Stores))
             {
                 // As started twice: the second finds the first's mutex and exits without a window.
-                ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + typeof(ConfiggurationWizBase).Assembly.Location + "\"") { UseShellExecute = false };
+                ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + typeof(ConfigurationWizBase).Assembly.Location + "\"") { UseShellExecute = false };
                 start.EnvironmentVariables["TMPDIR"] = session.Folder;
                 string log = Path.Combine(session.Folder, "ConfigurationWizard.txt");
                 using (Process first = Process.Start(start))
@@ -67,7 +67,7 @@ namespace Obrotro.Tests.ConfigurationWizard
         [Fact]
         public void StartedByTheReceiverItWaitsUntilTheInstallerHasFinished()
         {
-            MethodInfo isFinished = typeof(ConfiggurationWizBase).Assembly.GetType("ConfigurationWizard.Program")
+            MethodInfo isFinished = typeof(ConfigurationWizBase).Assembly.GetType("ConfigurationWizard.Program")
                 .GetMethod("IsInstallationFinished", BindingFlags.Static | BindingFlags.NonPublic);
             try
             {
@@ -188,7 +188,7 @@ namespace Obrotro.Tests.ConfigurationWizard
                 session.Submit("someone@example.test");
                 session.Control<Button>("Cancelbutton").PerformClick();
                 Assert.True(session.Form.IsDisposed || !session.Form.Visible);
-                Assert.False(global::ConfigurationWizard.Receiver.IsRegestered());
+                Assert.False(global::ConfigurationWizard.Receiver.IsRegistered());
                 Assert.Equal(0, Registry.GetValue(@"HKEY_CURRENT_USER\Software\Obrotro\Receiver", "EnableFTU", 1));
                 session.Pump(1500);
                 Assert.Empty(session.Messages);
@@ -197,7 +197,7 @@ namespace Obrotro.Tests.ConfigurationWizard
             {
                 session.Start();
                 session.Form.Close();
-                Assert.False(global::ConfigurationWizard.Receiver.IsRegestered());
+                Assert.False(global::ConfigurationWizard.Receiver.IsRegistered());
                 Assert.Equal(0, Registry.GetValue(@"HKEY_CURRENT_USER\Software\Obrotro\Receiver", "EnableFTU", 1));
             }
         }
