@@ -32,7 +32,7 @@ namespace Obrotro.Tests.ControlPanelPart
             Environment.SetEnvironmentVariable("OBROTRO_CONFIG_STORE", Store);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Store);
             Environment.SetEnvironmentVariable("MONO_MANAGED_WATCHER", "1");
-            if (!Environment.GetEnvironmentVariable("PATH").StartsWith(Path.Combine(Root, "stubs")))
+            if (!Environment.GetEnvironmentVariable("PATH").StartsWith(Path.Combine(Root, "stubs") + ":"))
             {
                 Environment.SetEnvironmentVariable("PATH", Path.Combine(Root, "stubs") + ":" + Environment.GetEnvironmentVariable("PATH"));
             }
